@@ -15,7 +15,8 @@ namespace FENLEREN.Infra.UI.Controls
 			/// <summary>
 			/// Three dimensional border
 			/// </summary>
-			Fixed3D = 1
+			Fixed3D = 1,
+			Normal = Fixed3D
 		}
 	}
 }

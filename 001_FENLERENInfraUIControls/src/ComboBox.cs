@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using FENLEREN.Infra.Tiers.Interfaces;
 using FENLEREN.Data;
-using FENLEREN.ApplicationContext;
 using System.Collections;
 using System.Drawing;
 

@@ -1,6 +1,5 @@
 using System;
 using FENLEREN.Infra.UI.Controls.Enumeration;
-using FENLEREN.ApplicationContext;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;

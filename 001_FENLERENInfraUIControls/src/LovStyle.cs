@@ -27,7 +27,11 @@ namespace FENLEREN.Infra.UI.Controls
 			/// <summary>
 			/// Code and Button
 			/// </summary>
-			CodeButton
+			CodeButton,
+			CodeTitle = TextCodeButton,
+			CodeOnly = CodeButton,
+			TitleOnly = TextButton,
+			Default = TextCodeButton
 		}
 	}
 

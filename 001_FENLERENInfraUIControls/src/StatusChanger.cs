@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using FENLEREN.Infra.Contexts;
-using FENLEREN.Common.Basic;
 using FENLEREN.Data;
 using FENLEREN.Infra.Common.Utils;
 using FENLEREN.Infra.Tiers.Interfaces;

@@ -1190,7 +1190,7 @@ namespace FENLEREN.Infra.UI.Controls
             this.txtBoxEx.DataMember = "";
             this.txtBoxEx.DefaultValue = "";
             this.txtBoxEx.FarsiName = "";
-            this.txtBoxEx.FocusStyle = FENLEREN.Infra.UI.Controls.ControlFocusStyle.NotSelectAll;
+            this.txtBoxEx.FocusStyle = FENLEREN.Infra.UI.ControlFocusStyle.NotSelectAll;
             this.txtBoxEx.Location = new System.Drawing.Point(10, 8);
             this.txtBoxEx.Multiline = true;
             this.txtBoxEx.Name = "txtBoxEx";
