@@ -97,7 +97,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					DataGridComboBoxColumn t = (DataGridComboBoxColumn)dgt;
 					if (t.DefaultValue != "") this._dataTable.Columns[t.MappingName].DefaultValue = t.DefaultValue;
 				}
-				else if (dgt.GetType() == typeof(DataGridDateTimePicker))
+				else if (dgt.GetType() == typeof(DataGridDateTimePickerColumn))
 				{
 					DataGridDateTimePickerColumn t = (DataGridDateTimePickerColumn)dgt;
 					if (t.DefaultValue != "") this._dataTable.Columns[t.MappingName].DefaultValue = t.DefaultValue;
@@ -810,7 +810,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			set
 			{
 				this._dataSource = value;
-				if(this._dataSource != null && this._dataSource.GetType().Equals(typeof(DataTable)))
+				if(this._dataSource != null && this._dataSource is DataTable)
 				{
 					try
 					{
@@ -846,12 +846,12 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					// styles work on the table the grid is now showing.
 					base.DataSource = this._dataTable;
 
+					// Column styles that have no matching source column get an extra column here,
+					// so the binding can find their MappingName and their defaults can be set.
+					this.InitNonBindCols();
 					this.InitDefaultValues();
 					this.InitAllowEdits();
 					this.InitTableStyle();
-					// Column styles that have no matching source column get an extra column here,
-					// so the binding can find their MappingName.
-					this.InitNonBindCols();
 					FitLastColumn();
 				}
 				else

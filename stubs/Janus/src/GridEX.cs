@@ -283,6 +283,7 @@ namespace Janus.Windows.GridEX
 		internal void BuildColumns()
 		{
 			_filling = true;
+			CurrentCell = null;
 			Rows.Clear();
 			Columns.Clear();
 			_filling = false;
@@ -312,20 +313,23 @@ namespace Janus.Windows.GridEX
 			_filling = true;
 			try
 			{
+				CurrentCell = null;
 				Rows.Clear();
 				if (Columns.Count == 0)
 					return;
 				if (_filterMode == FilterMode.Automatic)
 				{
-					DataGridViewRow filterRow = Rows[Rows.Add()];
+					// Text cells in every column, check-box columns too.
+					DataGridViewRow filterRow = new DataGridViewRow();
 					for (int i = 0; i < Columns.Count; i++)
 					{
 						DataGridViewTextBoxCell cell = new DataGridViewTextBoxCell();
-						filterRow.Cells[i] = cell;
 						cell.Value = filterTexts[i];
+						filterRow.Cells.Add(cell);
 					}
 					filterRow.DefaultCellStyle.BackColor = SystemColors.Info;
 					filterRow.Frozen = true;
+					Rows.Add(filterRow);
 				}
 				if (_view == null)
 					return;
@@ -358,38 +362,35 @@ namespace Janus.Windows.GridEX
 				FillRows();
 		}
 
+		/// <summary>Cells of data rows are not edited in place: check boxes are ticked by Toggle.</summary>
 		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
 		{
-			if (e.RowIndex >= 0 && Rows[e.RowIndex].Tag != null && ((GridEXColumn)Columns[e.ColumnIndex].Tag).EditType == EditType.NoEdit)
+			if (e.RowIndex >= 0 && Rows[e.RowIndex].Tag != null)
 				e.Cancel = true;
 			base.OnCellBeginEdit(e);
 		}
 
-		/// <summary>A ticked check box is committed at once, so its row gets the value straight away.</summary>
-		private void CommitCheckBox()
+		protected override void OnCellMouseClick(DataGridViewCellMouseEventArgs e)
 		{
-			DataGridViewCheckBoxCell cell = CurrentCell as DataGridViewCheckBoxCell;
-			if (cell != null && ((IDataGridViewEditingCell)cell).EditingCellValueChanged)
-				CommitEdit(DataGridViewDataErrorContexts.Commit);
+			base.OnCellMouseClick(e);
+			if (e.Button == MouseButtons.Left)
+				Toggle(e.RowIndex, e.ColumnIndex);
 		}
 
-		protected override void OnCurrentCellDirtyStateChanged(EventArgs e)
+		protected override void OnKeyDown(KeyEventArgs e)
 		{
-			CommitCheckBox();
-			base.OnCurrentCellDirtyStateChanged(e);
+			base.OnKeyDown(e);
+			if (e.KeyCode == Keys.Space && CurrentCell != null)
+				Toggle(CurrentCell.RowIndex, CurrentCell.ColumnIndex);
 		}
 
-		/// <summary>A click or Space ticks a check box without marking the cell dirty under Mono.</summary>
-		protected override void OnMouseUp(MouseEventArgs e)
+		/// <summary>Ticks or unticks a check box of a column whose EditType is CheckBox; the row gets it at once.</summary>
+		private void Toggle(int rowIndex, int columnIndex)
 		{
-			base.OnMouseUp(e);
-			CommitCheckBox();
-		}
-
-		protected override void OnKeyUp(KeyEventArgs e)
-		{
-			base.OnKeyUp(e);
-			CommitCheckBox();
+			if (rowIndex < 0 || columnIndex < 0 || Rows[rowIndex].Tag == null || ((GridEXColumn)Columns[columnIndex].Tag).EditType != EditType.CheckBox)
+				return;
+			DataGridViewCell cell = Rows[rowIndex].Cells[columnIndex];
+			cell.Value = !(cell.Value is bool && (bool)cell.Value);
 		}
 
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
