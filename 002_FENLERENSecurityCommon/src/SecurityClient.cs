@@ -10,7 +10,7 @@ namespace FENLEREN.Security.Common
     {
         #region Property and Get Methods
 
-        public string selectedSystemName;
+        public static string selectedSystemName;
 
         private UILanguageType m_UiType = UILanguageType.Persian;
 

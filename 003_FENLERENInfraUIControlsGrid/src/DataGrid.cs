@@ -330,11 +330,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			int rowNo = 0;
 			foreach (DataRow dr in this._dataTable.Rows)
 			{
-				// Deleted rows are still counted, so rowNo keeps matching the index in the Rows
-				// collection.
+				// Deleted rows are not counted, because the grid does not show them, so rowNo keeps
+				// matching the row's index in the grid.
 				if (dr.RowState == DataRowState.Deleted)
 				{
-					rowNo++;
 					continue;
 				}
 				foreach (DataColumn dc in this._dataTable.Columns)
@@ -417,7 +416,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
 						if (dr.RowState == DataRowState.Deleted)
 						{
-							rowNo += 1;
 							continue;
 						}
 						else
@@ -731,10 +729,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
 		private void CopyAboveRow()
 		{
-			// The binding manager counts one more item than the table has rows only while a new
-			// row is pending. Copying from the row above is therefore limited to a new row that
-			// has a row above it.
-			if (this.BindingContext[this._dataTable].Count > this._dataTable.Rows.Count && this.BindingContext[this._dataTable].Position > 0)
+			// The binding manager counts one more item than the table has undeleted rows only
+			// while a new row is pending. Copying from the row above is therefore limited to a new
+			// row that has a row above it.
+			if (this.BindingContext[this._dataTable].Count > this._dataTable.Select().Length && this.BindingContext[this._dataTable].Position > 0)
 			{
 				Control child = HideChildControl();
 				
@@ -762,7 +760,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			set
 			{
 				this._showToolbar = value;
-				lblNext.Visible = lblLast.Visible = lblPrev.Visible = lblFirst.Visible = lblDelete.Visible = lblNew.Visible = value;
+				lblNext.Visible = lblLast.Visible = lblPrev.Visible = lblFirst.Visible = lblDelete.Visible = lblNew.Visible = lblCopyRow.Visible = lblCopyColumn.Visible = value;
 			}
 		}
 		public bool ShowCount

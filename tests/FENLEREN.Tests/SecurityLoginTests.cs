@@ -147,6 +147,12 @@ namespace FENLEREN.Tests
 
 		static void MultiSystemLogin()
 		{
+			try { MultiSystemSteps(); }
+			catch (Exception e) { throw new Exception(e.Message); }	// xunit's exceptions can't leave the domain
+		}
+
+		static void MultiSystemSteps()
+		{
 			var client = new SecurityClient();
 			var systems = new List<string>();
 			ComboBox combo = null;
@@ -161,7 +167,8 @@ namespace FENLEREN.Tests
 			string security = ConfigurationManager.ConnectionStrings["Security"].ConnectionString;
 			Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
 
-			Assert.True(LoginThroughForm(client, "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList")));
+			// a later login, by a new client as DataEditor's re-login makes, is held to that system
+			Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList")));
 			Assert.False(combo.Enabled);
 			Assert.Equal("Security", combo.SelectedItem);
 			Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
