@@ -224,7 +224,8 @@ namespace FENLEREN.Infra.UI.Controls
 			// Space fills in today's date instead of being typed into the mask.
 			if (e.KeyChar == ' ')
 			{				
-				Value = DateHelper.ToShortDateString(DateTime.Today);				
+				Value = DateHelper.ToShortDateString(DateTime.Today);
+				e.Handled = true;
 			}
 			else if (e.KeyChar != '/' && !Char.IsDigit(e.KeyChar) && !Char.IsControl(e.KeyChar))
 				e.Handled = true;
@@ -626,6 +627,7 @@ namespace FENLEREN.Infra.UI.Controls
 				m_Minute = DateTime.Now.Minute;
 				TimeChanged();
 				txtTime.Text = TimeValue;
+				e.Handled = true;
 			}
 			else
 			{

@@ -130,7 +130,7 @@ namespace FENLEREN.Infra.UI.Controls
 		{
 			get
 			{
-                return dtDate.Enabled;
+                return !dtDate.Enabled;
 			}
 			set
 			{
@@ -190,10 +190,11 @@ namespace FENLEREN.Infra.UI.Controls
             if (m_DefaultValue != null)
             {
                 DateTime mval;
-                // The default is converted to text and parsed back, then written to both pickers.
+                // The default is converted to text and parsed back, then written to both pickers and
+                // kept as the value, so an empty control is no longer empty after Reset.
                 if (DateTime.TryParse(m_DefaultValue.ToString(), out mval))
                 {
-                    dtDate.Value =dtTime.Value= mval;
+                    _Value = dtDate.Value = dtTime.Value = mval;
                 }
             }
             else
@@ -215,7 +216,7 @@ namespace FENLEREN.Infra.UI.Controls
 
 		public void SetValue(object value)
 		{
-			_Value = value;
+			_Value = value == DBNull.Value ? null : value;
 			// For null or DBNull, _Value stays null, so GetValue reports DBNull. The time picker
 			// is set to today at midnight and the date picker is left untouched.
 			if (value == null || value == DBNull.Value)

@@ -51,6 +51,7 @@ namespace FENLEREN.Infra.UI.Controls
                 case UILanguageType.English:
                     this.RightToLeft = RightToLeft.No;
                     this.txtText.RightToLeft=RightToLeft.No;
+                    this._nullDisplayText = "--- Null Value ----";
                     break;
             }
             // Mirrors each child horizontally inside the control so the layout follows the new
@@ -141,9 +142,8 @@ namespace FENLEREN.Infra.UI.Controls
             if (_errProvider != null)
             {
                 _errProvider.SetError(this, "");
-                // The provider is disposed but the field keeps the disposed instance, and SetError
-                // reuses that field.
                 _errProvider.Dispose();
+                _errProvider = null;
             }
 
         }
@@ -524,9 +524,6 @@ namespace FENLEREN.Infra.UI.Controls
 			_selfSupport = true;
 			_DefaultValue = DBNull.Value;
 			this.buttonLov.Style = DropDownButton.ButtonStyle.More;
-            // UIType is still its default here, so this runs only if that default is English.
-            if (this.UIType == UILanguageType.English)
-                this._nullDisplayText = "--- Null Value ----";
 
 		}
 
@@ -995,7 +992,7 @@ namespace FENLEREN.Infra.UI.Controls
         private void KeyDownEvent(System.Windows.Forms.KeyEventArgs e)
         {
             // F9 opens the list from either text box, Escape restores the last accepted code and
-            // text, and Return moves to the next control.
+            // text, and Return moves to the next control once the code box holds an accepted code.
             if (e.KeyData == System.Windows.Forms.Keys.F9)
             {
                 LookupViewShow();
@@ -1007,7 +1004,7 @@ namespace FENLEREN.Infra.UI.Controls
                 CodeValue = _code;
                 TextValue = _text;
             }
-            if (e.KeyData == System.Windows.Forms.Keys.Return)
+            if (e.KeyData == System.Windows.Forms.Keys.Return && txtCode.Text == (_code ?? ""))
             {
                 Parent.SelectNextControl(this, true, true, false, true);
 

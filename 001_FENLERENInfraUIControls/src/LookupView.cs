@@ -545,7 +545,7 @@ namespace FENLEREN.Infra.UI.Controls
 		private void buttAccept_Click(object sender, System.EventArgs e)
 		{
 			// With no current row the dialog closes with no selection and Changed is not raised.
-			if (lookupdataGrid.CurrentRowIndex < 0)
+			if (!HasCurrentRow)
 			{
 				Close();
 				return;
@@ -566,6 +566,14 @@ namespace FENLEREN.Infra.UI.Controls
 			// TextValue.
 			OnChanged(e);
 			Close();
+		}
+
+		/// <summary>
+		/// The grid's current row is a row of the view; an empty grid has none (-1, or 0 under Mono).
+		/// </summary>
+		private bool HasCurrentRow
+		{
+			get { return lookupdataGrid.CurrentRowIndex >= 0 && lookupdataGrid.CurrentRowIndex < _dataView.Count; }
 		}
 
 		private void lookUpWidthChange()
@@ -624,7 +632,7 @@ namespace FENLEREN.Infra.UI.Controls
 		private void lookupdataGrid_DoubleClick(object sender, System.EventArgs e)
 		{
 			// A double-click that landed on the header row (hit-test row -1) is not a selection.
-			if (!_headerClick)
+			if (!_headerClick && HasCurrentRow)
 			{
                 string columnName = _columnCollection[cmbSearch.SelectedIndex].ColumnName;
                 foreach (ColumnDescriptor column in _columnCollection)
@@ -661,7 +669,7 @@ namespace FENLEREN.Infra.UI.Controls
 			{
 				// Enter uses the header flag from the last mouse press, so a header click followed
 				// by Enter ignores the key.
-				if (!_headerClick)
+				if (!_headerClick && HasCurrentRow)
 				{
                     string columnName = _columnCollection[cmbSearch.SelectedIndex].ColumnName;
                     foreach (ColumnDescriptor column in _columnCollection)

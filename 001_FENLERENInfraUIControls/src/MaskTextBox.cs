@@ -86,6 +86,22 @@ namespace FENLEREN.Infra.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// Raised for each typed character before the mask takes it; a handler may refuse it
+		/// (Handled) or change it. Mono's MaskedTextBox never raises Control.KeyPress while a mask
+		/// is set, so the box raises its own; nor does it refuse typing when ReadOnly, so the box
+		/// does.
+		/// </summary>
+		public new event KeyPressEventHandler KeyPress;
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			if (KeyPress != null)
+				KeyPress(this, e);
+			if (!e.Handled && !this.ReadOnly)
+				base.OnKeyPress(e);
+		}
+
 		protected override void OnGotFocus(EventArgs e)
 		{
 			Module.SetKeyboardLanguage(_language);

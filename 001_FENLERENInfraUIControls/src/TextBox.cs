@@ -129,7 +129,7 @@ namespace FENLEREN.Infra.UI.Controls
             {
                 string _number = txtBox.Text.Trim();
                 if (_number != "")
-                    txtBox.Text = Convert.ToDouble(_number).ToString(_DataFormat);
+                    txtBox.Text = Convert.ToDouble(_number) == 0 ? "0" : Convert.ToDouble(_number).ToString(_DataFormat);
             }
         }
 
@@ -488,9 +488,10 @@ namespace FENLEREN.Infra.UI.Controls
             if (DataType.Equals(ExType.Money))
             {
                 double _result = 0;
-                // Unparsable money input clears the box instead of throwing.
+                // Unparsable money input clears the box instead of throwing. Zero shows as "0",
+                // which a format such as "###,###" would blank.
                 if (double.TryParse(value.ToString(), out _result))
-                    txtBox.Text = _result.ToString(_DataFormat);
+                    txtBox.Text = _result == 0 ? "0" : _result.ToString(_DataFormat);
                 else
                     txtBox.Text = String.Empty;
             }
@@ -516,7 +517,7 @@ namespace FENLEREN.Infra.UI.Controls
                 if (double.TryParse(txtBox.Text, out _Number))
                 {
                     // The "###,###" format turns zero into an empty string, so zero is returned as
-                    // "0" explicitly to keep it apart from an empty field.
+                    // "0" explicitly to keep it apart from an empty field (the box shows it as "0").
                     if (_Number == 0)
                         _result = "0";
                     else
@@ -925,13 +926,19 @@ namespace FENLEREN.Infra.UI.Controls
                         } // switch
                     } // if
 
-                    // Value Validation
-                    if (int.Parse(txtBox.Text.Substring(0, 2)) > 24)
+                    // Value Validation. Text still not HH:MM here ("123:4", ":30") is flagged, not parsed.
+                    bool _hhmm = txtBox.TextLength == 5 && txtBox.Text.IndexOf(":") == 2;
+                    if (!_hhmm)
+                    {
+                        _ErrorProvided = true;
+                        SetError("error");
+                    }
+                    if (_hhmm && int.Parse(txtBox.Text.Substring(0, 2)) > 24)
                     {
                         _ErrorProvided = true;
                         SetError("مقدار عددي ساعت نبايد بيش از 24 باشد");
                     }
-                    if (int.Parse(txtBox.Text.Substring(3, 2)) > 59)
+                    if (_hhmm && int.Parse(txtBox.Text.Substring(3, 2)) > 59)
                     {
                         _ErrorProvided = true;
                         SetError("مقدار عددي دقيقه نبايد بيش از 59 باشد");
@@ -963,10 +970,10 @@ namespace FENLEREN.Infra.UI.Controls
                                 }
                                 break;
                             case 6:
-                                // Six digits: if digits 2-3 read above 12 the split is 4/1/1
-                                // ("140231" becomes "1402/3/1"), otherwise 2/2/2 ("021203" becomes
-                                // "02/12/03").
-                                if (int.Parse(txtBox.Text.Substring(2, 2)) > 12)
+                                // Six digits: if digits 2-3 read above 12, or the text starts with 14
+                                // (years 1400-1412), the split is 4/1/1 ("140231" becomes "1402/3/1"),
+                                // otherwise 2/2/2 ("021203" becomes "02/12/03").
+                                if (int.Parse(txtBox.Text.Substring(2, 2)) > 12 || txtBox.Text.StartsWith("14"))
                                     txtBox.Text = (txtBox.Text.Substring(0, 4) + "/" + txtBox.Text.Substring(4, 1) + "/" + txtBox.Text.Substring(5, 1));
                                 else
                                 {
@@ -1052,15 +1059,16 @@ namespace FENLEREN.Infra.UI.Controls
                 #endregion
             }
             // On any error, Validated is not raised to subscribers and focus is pulled back to
-            // this control.
+            // this control once the focus change under way has ended.
             if (!_ErrorProvided) base.OnValidated(e);
-            if (_ErrorProvided) this.Focus();
+            if (_ErrorProvided) this.BeginInvoke((MethodInvoker)delegate { this.Focus(); });
         } // OnValidated
 
         private void txtBox_Resize(object sender, EventArgs e)
         {
-            // The outer size follows the inner box whenever the inner box resizes.
-            this.Size = txtBox.Size;
+            // The outer size follows the inner box whenever the inner box resizes, unless the More
+            // button takes the left of the control.
+            if (btnMore == null) this.Size = txtBox.Size;
         } // txtBox_Resize
 
         bool IControl.Visible

@@ -63,7 +63,7 @@ namespace FENLEREN.Tests
 		public readonly DataTable Table;
 		public readonly IDataNavigator Bar;
 		public Action<DataTable> Save = delegate { };
-		public EditModeStyle Browse = EditModeStyle.None;
+		public EditModeStyle Browse = EditModeStyle.None, Editing = EditModeStyle.EditMode;
 		EditModeStyle mode;
 		int pos;
 
@@ -90,7 +90,7 @@ namespace FENLEREN.Tests
 		public void MoveLast() { Go(RecCount - 1, Browse); }
 		public void Move(int position) { Go(position - 1, Browse); }
 		public void AddNew() { Table.Rows.Add(Table.NewRow()); Go(RecCount - 1, EditModeStyle.AddMode); }
-		public void Edit() { Go(pos, EditModeStyle.EditMode); }
+		public void Edit() { Go(pos, Editing); }
 		public void Delete() { Current.Delete(); Go(pos, Browse); }
 		public void SaveChanges() { Save(Table); Table.AcceptChanges(); Go(pos, Browse); }
 		public void RejectChanges() { Table.RejectChanges(); Go(pos, Browse); }
@@ -103,15 +103,85 @@ namespace FENLEREN.Tests
 		}
 	}
 
-	/// <summary>Forms, clicks, keys and message boxes for the data-control tests.</summary>
+	/// <summary>
+	/// Runs a form as the program does (its own modal message loop) while a timer plays the user's
+	/// steps, one a tick: a string is keys (SendKeys syntax) typed into the focused control, one key
+	/// event a tick; an Action is anything else. A message box that comes up is read and closed
+	/// first. When the steps are done (or one failed) the open windows are closed.
+	/// </summary>
 	public static class Ui
 	{
-		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public;
+		const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
+		static readonly Type xplat = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+		static readonly List<Exception> errors = new List<Exception>();
 
-		/// <summary>A shown form holding the controls; disposed by the caller.</summary>
-		public static Form Show(params Control[] controls)
+		static Ui()
 		{
-			var f = new Form { Width = 600, Height = 400 };
+			Application.ThreadException += (s, e) => errors.Add(e.Exception);
+		}
+
+		/// <summary>The message box texts seen, in order.</summary>
+		public static List<string> Run(Form form, params object[] steps)
+		{
+			var queue = new Queue<Action>();
+			foreach (object step in steps)
+				if (step is string)
+				{
+					typeof(SendKeys).GetMethod("Parse", Static).Invoke(null, new object[] { step });
+					var keys = (System.Collections.Queue)typeof(SendKeys).GetField("keys", Static).GetValue(null);
+					while (keys.Count > 0)
+					{
+						object key = keys.Dequeue();
+						queue.Enqueue(() => Post(key));
+					}
+				}
+				else
+					queue.Enqueue((Action)step);
+			var texts = new List<string>();
+			errors.Clear();
+			var timer = new Timer { Interval = 40 };
+			timer.Tick += delegate
+			{
+				// Steps run from the form's loop, not from the tick, so the timer still ticks in a
+				// message box that a step opens.
+				Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == "MessageBoxForm");
+				if (box != null)
+				{
+					texts.Add(Get<string>(box, "msgbox_text"));
+					box.BeginInvoke((Action)box.Close);
+				}
+				else if (queue.Count > 0 && errors.Count == 0)
+				{
+					Action step = queue.Dequeue();
+					form.BeginInvoke((Action)delegate
+					{
+						try { step(); }
+						catch (Exception e) { errors.Add(e); }
+					});
+				}
+				else	// done (or failed): the windows still open are closed, the last opened first
+				{
+					Form last = Application.OpenForms.Cast<Form>().Last();
+					last.BeginInvoke((Action)last.Close);
+				}
+			};
+			timer.Start();
+			try { form.ShowDialog(); }
+			finally
+			{
+				timer.Dispose();
+				form.Dispose();	// with its controls' hot keys
+			}
+			if (errors.Count > 0)
+				throw new Exception("the form failed", errors[0]);
+			return texts;
+		}
+
+		/// <summary>A form holding the controls, one under the other.</summary>
+		public static Form Form(params Control[] controls)
+		{
+			var f = new Form { Width = 600, Height = 400, StartPosition = FormStartPosition.Manual };
 			int y = 10;
 			foreach (Control c in controls)
 			{
@@ -119,18 +189,46 @@ namespace FENLEREN.Tests
 				y += c.Height + 10;
 				f.Controls.Add(c);
 			}
-			f.Show();
-			Pump();
 			return f;
 		}
 
-		public static void Pump()
+		static void Post(IntPtr window, int msg, int wParam, int lParam)
 		{
-			for (int i = 0; i < 5; i++)
+			xplat.GetMethods(Static).First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4).Invoke(null, new object[]
+				{ window, Enum.ToObject(typeof(Form).Assembly.GetType("System.Windows.Forms.Msg"), msg), (IntPtr)wParam, (IntPtr)lParam });
+		}
+
+		/// <summary>
+		/// One key event of SendKeys' queue, as an X key event to the focused window (so the keyboard
+		/// state, Ctrl among it, follows); Esc and F1-F24, which Mono's X keyboard maps to wrong keys, are posted.
+		/// </summary>
+		static void Post(object key)
+		{
+			Func<string, int> field = n =>
 			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(10);
-			}
+				object v = key.GetType().GetField(n, Private).GetValue(key);
+				return v is IntPtr ? (int)(IntPtr)v : Convert.ToInt32(v);
+			};
+			IntPtr focus = (IntPtr)xplat.GetMethod("GetFocus", Static).Invoke(null, null);
+			Keys vk = (Keys)field("wParam");
+			if (vk == Keys.Escape || vk >= Keys.F1 && vk <= Keys.F24)
+				Post(focus, field("message"), (int)vk, field("lParam"));
+			else
+				xplat.GetMethod("SendInput", Static).Invoke(null, new object[] { focus, new System.Collections.Queue(new[] { key }) });
+		}
+
+		/// <summary>A key pressed in the control (its window gets the key messages).</summary>
+		public static void Press(Control c, Keys key)
+		{
+			Post(c.Handle, 0x100, (int)key, 0);
+			Post(c.Handle, 0x101, (int)key, 0);
+		}
+
+		/// <summary>A left-button click (or double-click) at a point of the control, as mouse messages.</summary>
+		public static void Click(Control c, System.Drawing.Point p, bool twice = false)
+		{
+			foreach (int m in twice ? new[] { 0x201, 0x202, 0x203, 0x202 } : new[] { 0x201, 0x202 })
+				Post(c.Handle, m, m == 0x202 ? 0 : 1, (p.Y << 16) | p.X);
 		}
 
 		public static T Get<T>(object o, string field)
@@ -144,34 +242,10 @@ namespace FENLEREN.Tests
 			throw new MissingFieldException(field);
 		}
 
+		/// <summary>Clicks a button held in a field of owner.</summary>
 		public static void Click(object owner, string button)
 		{
 			Get<Button>(owner, button).PerformClick();
-			Pump();
-		}
-
-		/// <summary>Keys typed into the focused control, as SendKeys gives them to the application.</summary>
-		public static void Keys(Control target, string keys)
-		{
-			target.Focus();
-			Pump();
-			SendKeys.SendWait(keys);
-			Pump();
-		}
-
-		/// <summary>Runs body; each message box it opens is closed and its text returned, in order.</summary>
-		public static List<string> Messages(Action body)
-		{
-			var texts = new List<string>();
-			Database.Drive(body, f =>
-			{
-				if (f.GetType().Name == "MessageBoxForm")
-				{
-					texts.Add(Get<string>(f, "msgbox_text"));
-					f.Close();
-				}
-			});
-			return texts;
 		}
 	}
 }

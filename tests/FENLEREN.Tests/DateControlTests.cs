@@ -1,0 +1,261 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using FENLEREN.Infra.Common.Utils;
+using FENLEREN.Infra.UI.Controls;
+using Xunit;
+using DateTimePicker = FENLEREN.Infra.UI.Controls.DateTimePicker;
+using MonthCalendar = FENLEREN.Infra.UI.Controls.MonthCalendar;
+using TextBox = FENLEREN.Infra.UI.Controls.TextBox;
+
+namespace FENLEREN.Tests
+{
+	/// <summary>The Shamsi and Gregorian date controls of 001 on real forms, as a user runs them.</summary>
+	public class DateControlTests
+	{
+		static Form Stack(params Control[] controls)
+		{
+			return FieldControlTests.Stack(controls);
+		}
+
+		static string ErrorOf(Control c)
+		{
+			return FieldControlTests.ErrorOf(c);
+		}
+
+		static MaskTextBox Box(DateTimePicker d, string name = "txtDate")
+		{
+			return (MaskTextBox)UiKeys.Field(d, name);
+		}
+
+		/// <summary>The solar date (yyyy/MM/dd) each of the calendar's 42 painted cells shows.</summary>
+		static string[] Grid(MonthCalendar mc)
+		{
+			var days = (Array)UiKeys.Field(mc, "days");
+			return Enumerable.Range(0, 42).Select(i => string.Format("{0:0000}/{1:00}/{2:00}",
+				Part(days, i, "Year"), Part(days, i, "Month"), Part(days, i, "Day"))).ToArray();
+		}
+
+		static object Part(Array days, int cell, string name)
+		{
+			object d = days.GetValue(cell);
+			return d.GetType().GetField(name).GetValue(d);
+		}
+
+		/// <summary>Clicks the middle of a day cell, where its number is drawn.</summary>
+		static void ClickDay(MonthCalendar mc, string date)
+		{
+			var days = (Array)UiKeys.Field(mc, "days");
+			int i = Array.IndexOf(Grid(mc), date);
+			UiKeys.ClickAt(mc, (int)((float)Part(days, i, "Left") + (float)Part(days, i, "Width") / 2 - 20), (int)(float)Part(days, i, "Top") + 3);
+		}
+
+		static DateTimePicker Picker()
+		{
+			var d = new DateTimePicker();
+			((IControl)d).SetValue(new DateTime(2020, 1, 1));
+			return d;
+		}
+
+		[Fact]
+		public void DateTimePickerTakesATypedShamsiDateOnLeaving()
+		{
+			DateTimePicker d = Picker();
+			int changed = 0;
+			d.Changed += delegate { changed++; };
+			UiKeys.Run(Stack(d, new TextBox()),
+				() => { d.Focus(); UiKeys.Type(Box(d), "4020301"); },
+				() => UiKeys.Send(Box(d), Keys.Tab),
+				() =>
+				{
+					Assert.False(d.ContainsFocus);
+					Assert.Equal("1402/03/01", d.Value);
+					Assert.Equal(new DateTime(2023, 5, 22), ((IControl)d).GetValue());
+					Assert.NotEqual(0, changed);
+					Assert.Equal("", ErrorOf(d));
+				});
+		}
+
+		[Fact]
+		public void DateTimePickerFlagsAnInvalidDateAndKeepsFocus()
+		{
+			DateTimePicker d = Picker();
+			UiKeys.Run(Stack(d, new TextBox()),
+				() => { d.Focus(); UiKeys.Type(Box(d), "4020731"); },
+				() => UiKeys.Send(Box(d), Keys.Tab),
+				() =>
+				{
+					Assert.Equal("تاریخ وارد شده معتبر نمیباشد", ErrorOf(d));
+					Assert.True(d.ContainsFocus);
+					Assert.Equal("1402/07/31", Box(d).Text);
+					UiKeys.Press(Box(d), Keys.Escape);
+				},
+				() => Assert.Equal(d.Value, Box(d).Text));
+		}
+
+		[Fact]
+		public void SpaceFillsInToday()
+		{
+			DateTimePicker d = Picker();
+			string today = DateHelper.ToShortDateString(DateTime.Today);
+			UiKeys.Run(Stack(d),
+				() => { d.Focus(); UiKeys.Type(Box(d), " "); },
+				() => { Assert.Equal(today, d.Value); Assert.Equal(today, Box(d).Text); });
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void CalendarPopUpSetsTheClickedDay(bool byF4)
+		{
+			var d = new DateTimePicker { Value = "1402/03/15" };
+			Func<DateTimePickerForm> popUp = () => Application.OpenForms.OfType<DateTimePickerForm>().SingleOrDefault();
+			Func<MonthCalendar> calendar = () => (MonthCalendar)UiKeys.Field(popUp(), "monthCalendar");
+			UiKeys.Run(Stack(d),
+				() =>
+				{
+					d.Focus();
+					if (byF4)
+						UiKeys.Press(Box(d), Keys.F4);
+					else
+						UiKeys.ClickAt((Control)UiKeys.Field(UiKeys.Field(d, "btnDropdown"), "picButtonStyle"), 5, 5);
+				},
+				() => Assert.Equal(DateHelper.Parse("1402/03/15"), calendar().Value),
+				() => ClickDay(calendar(), "1402/03/10"),
+				() => { Assert.Null(popUp()); Assert.Equal("1402/03/10", d.Value); });
+		}
+
+		[Fact]
+		public void TimePartTakesHoursAndMinutesAndSpaceForNow()
+		{
+			var d = new DateTimePicker { TimeControlEnable = true, Width = 180 };
+			((IControl)d).SetValue(new DateTime(2023, 5, 22, 10, 15, 0));
+			MaskTextBox time = Box(d, "txtTime");
+			UiKeys.Run(Stack(d, new TextBox()),
+				() => { Assert.True(time.Visible); Assert.Equal("10:15", time.Text); time.Focus(); time.SelectionStart = 0; UiKeys.Type(time, "9"); },
+				() => { Assert.Equal("10:15", time.Text); time.SelectionStart = 0; UiKeys.Type(time, "0830"); },
+				() => UiKeys.Send(time, Keys.Tab),
+				() => { Assert.Equal(new DateTime(2023, 5, 22, 8, 30, 0), ((IControl)d).GetValue()); time.Focus(); UiKeys.Type(time, " "); },
+				() => { Assert.Equal(d.TimeValue, time.Text); Assert.Equal(DateTime.Now.Hour, d.Hour); UiKeys.Send(time, Keys.Tab); },
+				() => Assert.Equal(d.Minute, ((DateTime)((IControl)d).GetValue()).Minute));
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void DateTimePickerValueIsADateTimeOrTheSolarString(bool solar)
+		{
+			var d = new DateTimePicker { SolarValue = solar };
+			IControl field = d;
+			object date = solar ? (object)"1402/03/01" : new DateTime(2023, 5, 22);
+			string today = DateHelper.ToShortDateString(DateTime.Today);
+			UiKeys.Run(Stack(d),
+				() =>
+				{
+					field.SetValue(date);
+					Assert.Equal(date, field.GetValue());
+					Assert.Equal("1402/03/01", Box(d).Text);
+					field.SetValue(DBNull.Value);
+					Assert.Equal(DBNull.Value, field.GetValue());
+					field.Reset();
+					Assert.Equal(solar ? (object)today : DateTime.Today, field.GetValue());
+					field.SetError("خطا");
+					Assert.Equal("خطا", ErrorOf(d));
+					field.ClearError();
+					Assert.Equal("", ErrorOf(d));
+					field.EditLock = true;
+					Assert.False(((Control)UiKeys.Field(d, "btnDropdown")).Enabled);
+					d.Focus();
+					Box(d).SelectionStart = 1;
+					UiKeys.Type(Box(d), "3");
+				},
+				() => Assert.Equal(today, Box(d).Text));
+		}
+
+		[Fact]
+		public void MonthCalendarShowsAShamsiMonthFromSaturdayAndTakesAClickedDay()
+		{
+			var mc = new MonthCalendar();
+			((IControl)mc).SetValue("1402/03/15");
+			int changed = 0, clicked = 0;
+			mc.Changed += delegate { changed++; };
+			mc.DayClicked += delegate { clicked++; };
+			UiKeys.Run(Stack(mc),
+				() =>
+				{
+					mc.Refresh();
+					string[] grid = Grid(mc);
+					Assert.Equal("1402/02/30", grid[0]);
+					Assert.Equal("1402/03/01", grid[2]);
+					Assert.Equal("1402/03/31", grid[32]);
+					Assert.Equal("1402/04/01", grid[33]);
+					ClickDay(mc, "1402/03/01");
+				},
+				() =>
+				{
+					Assert.Equal("1402/03/01", ((IControl)mc).GetValue());
+					Assert.Equal(1, clicked);
+					Assert.Equal(1, changed);
+				});
+		}
+
+		[Fact]
+		public void MonthCalendarMovesByArrowsMonthMenuYearSpinnerAndToday()
+		{
+			var mc = new MonthCalendar { Value = DateHelper.Parse("1402/06/31") };
+			Func<object> shown = () => ((IControl)mc).GetValue();
+			Action<string> click = name =>
+			{
+				var r = (RectangleF)UiKeys.Field(mc, name);
+				UiKeys.ClickAt(mc, (int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2));
+			};
+			var year = (NumericUpDown)UiKeys.Field(mc, "udnYear");
+			UiKeys.Run(Stack(mc),
+				() => UiKeys.ClickAt((Control)UiKeys.Field(mc, "btnNextMonth"), 5, 5),
+				() => { Assert.Equal("1402/07/30", shown()); UiKeys.ClickAt((Control)UiKeys.Field(mc, "btnPriorMonth"), 5, 5); },
+				() => { Assert.Equal("1402/06/30", shown()); click("_monthRect"); },
+				() =>
+				{
+					var menu = (ContextMenu)UiKeys.Field(mc, "monthMenu");
+					Assert.Same(mc, menu.SourceControl);
+					menu.MenuItems[11].PerformClick();
+				},
+				() => { Assert.Equal("1402/12/29", shown()); click("_yearRect"); },
+				() => { Assert.True(year.Visible); Assert.Equal(1402, year.Value); year.UpButton(); },
+				() => { Assert.Equal("1403/12/29", shown()); click("_todayRect"); },
+				() =>
+				{
+					Assert.Equal(DateTime.Today, mc.Value);
+					mc.DefaultValue = DateHelper.Parse("1400/01/01");
+					((IControl)mc).Reset();
+					Assert.Equal("1400/01/01", shown());
+				});
+		}
+
+		[Fact]
+		public void GregorianDateTimePickerGivesADateTimeOrDBNull()
+		{
+			DateTime made = DateTime.Now.AddSeconds(-1);
+			var g = new GregorianDateTimePicker { TimeControlEnable = true };
+			var date = (System.Windows.Forms.DateTimePicker)UiKeys.Field(g, "dtDate");
+			UiKeys.Run(Stack(g), () =>
+			{
+				g.SetValue(new DateTime(2024, 3, 7, 14, 5, 0));
+				Assert.Equal(new DateTime(2024, 3, 7, 14, 5, 0), g.GetValue());
+				Assert.Equal("2024/03/07", date.Text);
+				g.SetValue(DBNull.Value);
+				Assert.Equal(DBNull.Value, g.GetValue());
+				g.Reset();
+				Assert.InRange((DateTime)g.GetValue(), made, DateTime.Now);
+				g.EditLock = true;
+				Assert.True(g.EditLock);
+				Assert.False(date.Enabled);
+				g.SetError("خطا");
+				Assert.Equal("خطا", ErrorOf(g));
+				g.ClearError();
+				Assert.Equal("", ErrorOf(g));
+			});
+		}
+	}
+}
