@@ -136,7 +136,7 @@ namespace FENLEREN.Tests
 				() => { Assert.True(time.Visible); Assert.Equal("10:15", time.Text); time.Focus(); time.SelectionStart = 0; UiKeys.Type(time, "9"); },
 				() => { Assert.Equal("10:15", time.Text); time.SelectionStart = 0; UiKeys.Type(time, "0830"); },
 				() => UiKeys.Send(time, Keys.Tab),
-				() => { Assert.Equal(new DateTime(2023, 5, 22, 8, 30, 0), ((IControl)d).GetValue()); time.Focus(); UiKeys.Type(time, " "); },
+				() => { Assert.Equal(new DateTime(2023, 5, 22, 8, 30, 0), ((IControl)d).GetValue()); time.Focus(); time.SelectionStart = 0; UiKeys.Type(time, " "); },
 				() => { Assert.Equal(d.TimeValue, time.Text); Assert.Equal(DateTime.Now.Hour, d.Hour); UiKeys.Send(time, Keys.Tab); },
 				() => Assert.Equal(d.Minute, ((DateTime)((IControl)d).GetValue()).Minute));
 		}
@@ -217,9 +217,10 @@ namespace FENLEREN.Tests
 				() => { Assert.Equal("1402/06/30", shown()); click("_monthRect"); },
 				() =>
 				{
-					var menu = (ContextMenu)UiKeys.Field(mc, "monthMenu");
-					Assert.Same(mc, menu.SourceControl);
-					menu.MenuItems[11].PerformClick();
+					// The month menu is open: Up picks its last month (Esfand), Enter takes it.
+					Assert.Same(mc, ((ContextMenu)UiKeys.Field(mc, "monthMenu")).SourceControl);
+					UiKeys.Press(mc, Keys.Up);
+					UiKeys.Press(mc, Keys.Enter);
 				},
 				() => { Assert.Equal("1402/12/29", shown()); click("_yearRect"); },
 				() => { Assert.True(year.Visible); Assert.Equal(1402, year.Value); year.UpButton(); },

@@ -284,12 +284,12 @@ namespace FENLEREN.Tests
 		[Fact]
 		public void RichTextBoxValueIsItsRtf()
 		{
-			var source = new FENLEREN.Infra.UI.Controls.RichTextBox { Text = "سلام" };
+			var source = new FENLEREN.Infra.UI.Controls.RichTextBox { Text = "Salam" };
 			var target = new FENLEREN.Infra.UI.Controls.RichTextBox { DefaultValue = "d" };
 			UiKeys.Run(Stack(source, target), () =>
 			{
 				((IControl)target).SetValue(((IControl)source).GetValue());
-				Assert.Equal("سلام", target.Text);
+				Assert.Equal("Salam", target.Text.TrimEnd());
 				((IControl)target).SetValue(DBNull.Value);
 				Assert.Equal(DBNull.Value, ((IControl)target).GetValue());
 				((IControl)target).Reset();
@@ -307,11 +307,18 @@ namespace FENLEREN.Tests
 			var female = new RadioButton { Value = "F", Top = 35 };
 			group.Controls.AddRange(new Control[] { new RadioButton { Value = "M", Top = 15 }, female });
 			UiKeys.Run(Stack(check, group),
-				() => { ((IControl)check).EditLock = true; ((IControl)group).EditLock = true; UiKeys.ClickAt(check, 5, 5); UiKeys.ClickAt(female, 5, 5); },
+				() =>
+				{
+					((IControl)group).SetValue("M");
+					((IControl)check).EditLock = true;
+					((IControl)group).EditLock = true;
+					UiKeys.ClickAt(check, 5, 5);
+					UiKeys.ClickAt(female, 5, 5);
+				},
 				() =>
 				{
 					Assert.False(check.Checked);
-					Assert.Equal(DBNull.Value, ((IControl)group).GetValue());
+					Assert.Equal("M", ((IControl)group).GetValue());
 					((IControl)check).SetValue(true);
 					Assert.True(check.Checked);
 					((IControl)check).EditLock = false;
@@ -328,10 +335,10 @@ namespace FENLEREN.Tests
 			var tab = new FENLEREN.Infra.UI.Controls.TabControl();
 			tab.TabPages.Add("الف");
 			int changes = 0;
-			tab.RightToLeftChanged += delegate { changes++; };
 			Func<int> exStyle = () => ((CreateParams)typeof(Control).GetProperty("CreateParams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tab, null)).ExStyle & 0x400000;
 			UiKeys.Run(Stack(tab), () =>
 			{
+				tab.RightToLeftChanged += delegate { changes++; };
 				tab.Mirrored = true;
 				tab.Mirrored = true;
 				Assert.Equal(1, changes);

@@ -21,22 +21,29 @@ namespace FENLEREN.Tests
 
 		/// <summary>
 		/// Runs the form in its own message loop and plays one step a timer tick, so what a step
-		/// sends is handled before the next one; then closes the form. A failed step fails the run.
+		/// sends is handled before the next one; then closes the windows left open and the form.
+		/// A failed step fails the run, and so does a form that does not close within 3 s.
 		/// </summary>
 		public static void Run(Form form, params Action[] steps)
 		{
 			ExceptionDispatchInfo error = null;
-			int next = 0;
+			int next = 0, closing = 0;
 			var timer = new Timer { Interval = 60 };
 			timer.Tick += delegate
 			{
 				if (next < steps.Length && error == null)
 					try { steps[next++](); }
 					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-				else
+				else if (closing++ == 0)
+				{
+					for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
+						Application.OpenForms[i].Close();
+				}
+				else if (closing > 50)
 				{
 					timer.Stop();
-					form.Close();
+					error = error ?? ExceptionDispatchInfo.Capture(new InvalidOperationException("the form did not close"));
+					Application.ExitThread();
 				}
 			};
 			form.StartPosition = FormStartPosition.Manual;
@@ -77,9 +84,10 @@ namespace FENLEREN.Tests
 				Post(target, 0x102, c, 0);
 		}
 
-		/// <summary>A left click at a point of the control.</summary>
+		/// <summary>A left click at a point of the control, the mouse moved there first.</summary>
 		public static void ClickAt(Control target, int x, int y)
 		{
+			Post(target, 0x200, 0, x | y << 16);
 			Post(target, 0x201, 1, x | y << 16);
 			Post(target, 0x202, 0, x | y << 16);
 		}
