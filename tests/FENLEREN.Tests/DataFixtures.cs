@@ -20,7 +20,6 @@ namespace FENLEREN.Tests
 	{
 		readonly string table, select;
 		readonly string[] columns;
-		public int Reads;
 
 		public TableFacade(string table, string select, params string[] insertColumns)
 		{
@@ -33,7 +32,6 @@ namespace FENLEREN.Tests
 
 		public DataTableBase GetByCriteria(Criteria criteria)
 		{
-			Reads++;
 			return new QueryBFL().ExecuteDataTable(new Query(select) { Criteria = criteria });
 		}
 
@@ -139,6 +137,7 @@ namespace FENLEREN.Tests
 				else
 					queue.Enqueue((Action)step);
 			var texts = new List<string>();
+			var open = Application.OpenForms.Cast<Form>().ToList();
 			errors.Clear();
 			var timer = new Timer { Interval = 40 };
 			timer.Tick += delegate
@@ -171,6 +170,8 @@ namespace FENLEREN.Tests
 			finally
 			{
 				timer.Dispose();
+				foreach (Form f in Application.OpenForms.Cast<Form>().Except(open).ToList())
+					f.Dispose();
 				form.Dispose();	// with its controls' hot keys
 			}
 			if (errors.Count > 0)

@@ -51,12 +51,14 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
-		public void UnknownCodeWarnsOnceKeepsFocusAndEscRestoresTheLastCode()
+		public void UnknownCodeWarnsOnceAndEscRestoresTheLastCode()
 		{
 			LookupCombo lc = Combo();
-			var messages = Ui.Run(Ui.Form(lc, new TextBox()), (Action)(() => Code(lc).Focus()), "a1{ENTER}",
+			var next = new TextBox();
+			var messages = Ui.Run(Ui.Form(lc, next), (Action)(() => Code(lc).Focus()), "a1{ENTER}",
 				(Action)(() => Code(lc).Focus()), "{END}z{ENTER}",
-				(Action)(() => Assert.True(Code(lc).Focused)), "{ESC}");
+				(Action)(() => Assert.False(next.Focused)),
+				(Action)(() => Code(lc).Focus()), "{ESC}");	// (under Xvfb focus comes back to no window after a message box)
 			Assert.Equal(new[] { Unknown }, messages);
 			Assert.Equal("a1", Code(lc).Text);
 			Assert.Equal("alpha", Ui.Get<TextBox>(lc, "txtText").Text);
@@ -112,11 +114,12 @@ namespace FENLEREN.Tests
 		public void EnterOrOkWithNoRowFoundPicksNothing()
 		{
 			LookupCombo lc = Combo();
-			Ui.Run(Ui.Form(lc), (Action)(() => Code(lc).Focus()), "{F9}zz{ENTER}",
+			Ui.Run(Ui.Form(lc), (Action)(() => Code(lc).Focus()), "a1{ENTER}", (Action)(() => Code(lc).Focus()), "{F9}zz{ENTER}",
 				(Action)(() => Ui.Press(Grid, Keys.Enter)),	// an empty grid takes no focus under Mono: the key is given to it
 				(Action)(() => Ui.Click(View, "buttAccept")),
 				(Action)(() => Assert.Null(View)));
-			Assert.Null(lc.Value);
+			Assert.Equal(1, lc.Value);
+			Assert.Equal("a1", lc.CodeValue);
 		}
 
 		[Fact]
@@ -125,12 +128,12 @@ namespace FENLEREN.Tests
 			LookupCombo lc = Combo();
 			lc.UIType = UILanguageType.English;
 			string buttons = null;
-			var messages = Ui.Run(Ui.Form(lc), (Action)(() => lc.Value = DBNull.Value),
-				(Action)(() => Code(lc).Focus()), "zz{ENTER}{F9}",
-				(Action)(() => buttons = Ui.Get<Button>(View, "buttAccept").Text + " " + Ui.Get<Button>(View, "buttReject").Text + " " + View.RightToLeft));
+			var messages = Ui.Run(Ui.Form(lc), (Action)(() => lc.Value = DBNull.Value), (Action)(() => Code(lc).Focus()), "{F9}",
+				(Action)(() => buttons = Ui.Get<Button>(View, "buttAccept").Text + " " + Ui.Get<Button>(View, "buttReject").Text + " " + View.RightToLeft),
+				"{ESC}", (Action)(() => Code(lc).Focus()), "zz{ENTER}", (Action)(() => Code(lc).Focus()), "{ESC}");
+			Assert.Equal("Ok Cancel No", buttons);
 			Assert.Equal(new[] { "The enter code is not in list" }, messages);
 			Assert.Equal("--- Null Value ----", lc.TextValue);
-			Assert.Equal("Ok Cancel No", buttons);
 		}
 
 		[Fact]

@@ -1,25 +1,11 @@
 namespace FENLEREN.Security.BizLogicLayer
 {
-    using System;
-    using System.Data;
-    using FENLEREN.Data;
-    using FENLEREN.Infra.Tiers;
     using FENLEREN.Security.Data.Base;
 
-    public class UserPermissionBLL
+    public class UserPermissionBLL : TableBLL
     {
-        /// <summary>
-        /// The rows of UserPermissionTableBase.DataTableName that match the criteria, as that table (present even when empty) of a DataSet.
-        /// </summary>
-        public DataSet GetByCriteria(Criteria criteria)
+        public UserPermissionBLL() : base(UserPermissionTableBase.DataTableName)
         {
-            Query query = new Query("SELECT * FROM " + UserPermissionTableBase.DataTableName);
-            query.Criteria = criteria;
-            DataTableBase table = new QueryBFL().ExecuteDataTable(query);
-            table.TableName = UserPermissionTableBase.DataTableName;
-            DataSet result = new DataSet();
-            result.Tables.Add(table);
-            return result;
         }
     }
 }

@@ -1,25 +1,11 @@
 namespace FENLEREN.Security.BizLogicLayer
 {
-    using System;
-    using System.Data;
-    using FENLEREN.Data;
-    using FENLEREN.Infra.Tiers;
     using FENLEREN.Security.Data.Base;
 
-    public class UserRoleBLL
+    public class UserRoleBLL : TableBLL
     {
-        /// <summary>
-        /// The rows of UserRoleTableBase.DataTableName that match the criteria, as that table (present even when empty) of a DataSet.
-        /// </summary>
-        public DataSet GetByCriteria(Criteria criteria)
+        public UserRoleBLL() : base(UserRoleTableBase.DataTableName)
         {
-            Query query = new Query("SELECT * FROM " + UserRoleTableBase.DataTableName);
-            query.Criteria = criteria;
-            DataTableBase table = new QueryBFL().ExecuteDataTable(query);
-            table.TableName = UserRoleTableBase.DataTableName;
-            DataSet result = new DataSet();
-            result.Tables.Add(table);
-            return result;
         }
     }
 }
