@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using System.Windows.Forms;
 using FENLEREN.Infra.Common.Utils;
 using FENLEREN.Security.Common;
 using Npgsql;
@@ -49,27 +48,6 @@ INSERT INTO userpermission(userid, permissionname, isgranted) SELECT id, 'UsersD
 		{
 			Seed();
 			return new SecurityClient().Login("admin", "secret");
-		}
-
-		/// <summary>
-		/// Runs body (which opens modal windows) on this thread while step is called, every 100 ms,
-		/// with the last opened visible form; step closes what it handles.
-		/// </summary>
-		public static void Drive(Action body, Action<Form> step)
-		{
-			var timer = new Timer { Interval = 100 };
-			timer.Tick += delegate
-			{
-				for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
-					if (Application.OpenForms[i].Visible)
-					{
-						step(Application.OpenForms[i]);
-						break;
-					}
-			};
-			timer.Start();
-			try { body(); }
-			finally { timer.Dispose(); }
 		}
 	}
 }

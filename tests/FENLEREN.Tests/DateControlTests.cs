@@ -26,13 +26,13 @@ namespace FENLEREN.Tests
 
 		static MaskTextBox Box(DateTimePicker d, string name = "txtDate")
 		{
-			return (MaskTextBox)UiKeys.Field(d, name);
+			return Ui.Get<MaskTextBox>(d, name);
 		}
 
 		/// <summary>The solar date (yyyy/MM/dd) each of the calendar's 42 painted cells shows.</summary>
 		static string[] Grid(MonthCalendar mc)
 		{
-			var days = (Array)UiKeys.Field(mc, "days");
+			var days = Ui.Get<Array>(mc, "days");
 			return Enumerable.Range(0, 42).Select(i => string.Format("{0:0000}/{1:00}/{2:00}",
 				Part(days, i, "Year"), Part(days, i, "Month"), Part(days, i, "Day"))).ToArray();
 		}
@@ -46,9 +46,9 @@ namespace FENLEREN.Tests
 		/// <summary>Clicks the middle of a day cell, where its number is drawn.</summary>
 		static void ClickDay(MonthCalendar mc, string date)
 		{
-			var days = (Array)UiKeys.Field(mc, "days");
+			var days = Ui.Get<Array>(mc, "days");
 			int i = Array.IndexOf(Grid(mc), date);
-			UiKeys.ClickAt(mc, (int)((float)Part(days, i, "Left") + (float)Part(days, i, "Width") / 2 - 20), (int)(float)Part(days, i, "Top") + 3);
+			Ui.Click(mc, new Point((int)((float)Part(days, i, "Left") + (float)Part(days, i, "Width") / 2 - 20), (int)(float)Part(days, i, "Top") + 3));
 		}
 
 		static DateTimePicker Picker()
@@ -64,34 +64,32 @@ namespace FENLEREN.Tests
 			DateTimePicker d = Picker();
 			int changed = 0;
 			d.Changed += delegate { changed++; };
-			UiKeys.Run(Stack(d, new TextBox()),
-				() => { d.Focus(); UiKeys.Type(Box(d), "4020301"); },
-				() => UiKeys.Send(Box(d), Keys.Tab),
-				() =>
+			Ui.Run(Stack(d, new TextBox()),
+				(Action)(() => { d.Focus(); Ui.Type(Box(d), "4020301"); }), "{TAB}",
+				(Action)(() =>
 				{
 					Assert.False(d.ContainsFocus);
 					Assert.Equal("1402/03/01", d.Value);
 					Assert.Equal(new DateTime(2023, 5, 22), ((IControl)d).GetValue());
 					Assert.NotEqual(0, changed);
 					Assert.Equal("", ErrorOf(d));
-				});
+				}));
 		}
 
 		[Fact]
 		public void DateTimePickerFlagsAnInvalidDateAndKeepsFocus()
 		{
 			DateTimePicker d = Picker();
-			UiKeys.Run(Stack(d, new TextBox()),
-				() => { d.Focus(); UiKeys.Type(Box(d), "4020731"); },
-				() => UiKeys.Send(Box(d), Keys.Tab),
-				() =>
+			Ui.Run(Stack(d, new TextBox()),
+				(Action)(() => { d.Focus(); Ui.Type(Box(d), "4020731"); }), "{TAB}",
+				(Action)(() =>
 				{
 					Assert.Equal("تاریخ وارد شده معتبر نمیباشد", ErrorOf(d));
 					Assert.True(d.ContainsFocus);
 					Assert.Equal("1402/07/31", Box(d).Text);
-					UiKeys.Press(Box(d), Keys.Escape);
-				},
-				() => Assert.Equal(d.Value, Box(d).Text));
+					Ui.Press(Box(d), Keys.Escape);
+				}),
+				(Action)(() => Assert.Equal(d.Value, Box(d).Text)));
 		}
 
 		[Fact]
@@ -99,8 +97,8 @@ namespace FENLEREN.Tests
 		{
 			DateTimePicker d = Picker();
 			string today = DateHelper.ToShortDateString(DateTime.Today);
-			UiKeys.Run(Stack(d),
-				() => { d.Focus(); UiKeys.Type(Box(d), " "); },
+			Ui.Run(Stack(d),
+				() => { d.Focus(); Ui.Type(Box(d), " "); },
 				() => { Assert.Equal(today, d.Value); Assert.Equal(today, Box(d).Text); });
 		}
 
@@ -111,15 +109,15 @@ namespace FENLEREN.Tests
 		{
 			var d = new DateTimePicker { Value = "1402/03/15" };
 			Func<DateTimePickerForm> popUp = () => Application.OpenForms.OfType<DateTimePickerForm>().SingleOrDefault();
-			Func<MonthCalendar> calendar = () => (MonthCalendar)UiKeys.Field(popUp(), "monthCalendar");
-			UiKeys.Run(Stack(d),
+			Func<MonthCalendar> calendar = () => Ui.Get<MonthCalendar>(popUp(), "monthCalendar");
+			Ui.Run(Stack(d),
 				() =>
 				{
 					d.Focus();
 					if (byF4)
-						UiKeys.Press(Box(d), Keys.F4);
+						Ui.Press(Box(d), Keys.F4);
 					else
-						UiKeys.ClickAt((Control)UiKeys.Field(UiKeys.Field(d, "btnDropdown"), "picButtonStyle"), 5, 5);
+						Ui.Click(Ui.Get<Control>(Ui.Get<Control>(d, "btnDropdown"), "picButtonStyle"), new Point(5, 5));
 				},
 				() => Assert.Equal(DateHelper.Parse("1402/03/15"), calendar().Value),
 				() => ClickDay(calendar(), "1402/03/10"),
@@ -132,13 +130,12 @@ namespace FENLEREN.Tests
 			var d = new DateTimePicker { TimeControlEnable = true, Width = 180 };
 			((IControl)d).SetValue(new DateTime(2023, 5, 22, 10, 15, 0));
 			MaskTextBox time = Box(d, "txtTime");
-			UiKeys.Run(Stack(d, new TextBox()),
-				() => { Assert.True(time.Visible); Assert.Equal("10:15", time.Text); time.Focus(); time.SelectionStart = 0; UiKeys.Type(time, "9"); },
-				() => { Assert.Equal("10:15", time.Text); time.SelectionStart = 0; UiKeys.Type(time, "0830"); },
-				() => UiKeys.Send(time, Keys.Tab),
-				() => { Assert.Equal(new DateTime(2023, 5, 22, 8, 30, 0), ((IControl)d).GetValue()); time.Focus(); time.SelectionStart = 0; UiKeys.Type(time, " "); },
-				() => { Assert.Equal(d.TimeValue, time.Text); Assert.Equal(DateTime.Now.Hour, d.Hour); UiKeys.Send(time, Keys.Tab); },
-				() => Assert.Equal(d.Minute, ((DateTime)((IControl)d).GetValue()).Minute));
+			Ui.Run(Stack(d, new TextBox()),
+				(Action)(() => { Assert.True(time.Visible); Assert.Equal("10:15", time.Text); time.Focus(); time.SelectionStart = 0; Ui.Type(time, "9"); }),
+				(Action)(() => { Assert.Equal("10:15", time.Text); time.SelectionStart = 0; Ui.Type(time, "0830"); }), "{TAB}",
+				(Action)(() => { Assert.Equal(new DateTime(2023, 5, 22, 8, 30, 0), ((IControl)d).GetValue()); time.Focus(); time.SelectionStart = 0; Ui.Type(time, " "); }),
+				(Action)(() => { Assert.Equal(d.TimeValue, time.Text); Assert.Equal(DateTime.Now.Hour, d.Hour); }), "{TAB}",
+				(Action)(() => Assert.Equal(d.Minute, ((DateTime)((IControl)d).GetValue()).Minute)));
 		}
 
 		[Theory]
@@ -150,7 +147,7 @@ namespace FENLEREN.Tests
 			IControl field = d;
 			object date = solar ? (object)"1402/03/01" : new DateTime(2023, 5, 22);
 			string today = DateHelper.ToShortDateString(DateTime.Today);
-			UiKeys.Run(Stack(d),
+			Ui.Run(Stack(d),
 				() =>
 				{
 					field.SetValue(date);
@@ -165,10 +162,10 @@ namespace FENLEREN.Tests
 					field.ClearError();
 					Assert.Equal("", ErrorOf(d));
 					field.EditLock = true;
-					Assert.False(((Control)UiKeys.Field(d, "btnDropdown")).Enabled);
+					Assert.False(Ui.Get<Control>(d, "btnDropdown").Enabled);
 					d.Focus();
 					Box(d).SelectionStart = 1;
-					UiKeys.Type(Box(d), "3");
+					Ui.Type(Box(d), "3");
 				},
 				() => Assert.Equal(today, Box(d).Text));
 		}
@@ -181,7 +178,7 @@ namespace FENLEREN.Tests
 			int changed = 0, clicked = 0;
 			mc.Changed += delegate { changed++; };
 			mc.DayClicked += delegate { clicked++; };
-			UiKeys.Run(Stack(mc),
+			Ui.Run(Stack(mc),
 				() =>
 				{
 					mc.Refresh();
@@ -207,20 +204,20 @@ namespace FENLEREN.Tests
 			Func<object> shown = () => ((IControl)mc).GetValue();
 			Action<string> click = name =>
 			{
-				var r = (RectangleF)UiKeys.Field(mc, name);
-				UiKeys.ClickAt(mc, (int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2));
+				var r = Ui.Get<RectangleF>(mc, name);
+				Ui.Click(mc, new Point((int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2)));
 			};
-			var year = (NumericUpDown)UiKeys.Field(mc, "udnYear");
-			UiKeys.Run(Stack(mc),
-				() => UiKeys.ClickAt((Control)UiKeys.Field(mc, "btnNextMonth"), 5, 5),
-				() => { Assert.Equal("1402/07/30", shown()); UiKeys.ClickAt((Control)UiKeys.Field(mc, "btnPriorMonth"), 5, 5); },
+			var year = Ui.Get<NumericUpDown>(mc, "udnYear");
+			Ui.Run(Stack(mc),
+				() => Ui.Click(Ui.Get<Control>(mc, "btnNextMonth"), new Point(5, 5)),
+				() => { Assert.Equal("1402/07/30", shown()); Ui.Click(Ui.Get<Control>(mc, "btnPriorMonth"), new Point(5, 5)); },
 				() => { Assert.Equal("1402/06/30", shown()); click("_monthRect"); },
 				() =>
 				{
 					// The month menu is open: Up picks its last month (Esfand), Enter takes it.
-					Assert.Same(mc, ((ContextMenu)UiKeys.Field(mc, "monthMenu")).SourceControl);
-					UiKeys.Press(mc, Keys.Up);
-					UiKeys.Press(mc, Keys.Enter);
+					Assert.Same(mc, (Ui.Get<ContextMenu>(mc, "monthMenu")).SourceControl);
+					Ui.Press(mc, Keys.Up);
+					Ui.Press(mc, Keys.Enter);
 				},
 				() => { Assert.Equal("1402/12/29", shown()); click("_yearRect"); },
 				() => { Assert.True(year.Visible); Assert.Equal(1402, year.Value); year.UpButton(); },
@@ -239,8 +236,8 @@ namespace FENLEREN.Tests
 		{
 			DateTime made = DateTime.Now.AddSeconds(-1);
 			var g = new GregorianDateTimePicker { TimeControlEnable = true };
-			var date = (System.Windows.Forms.DateTimePicker)UiKeys.Field(g, "dtDate");
-			UiKeys.Run(Stack(g), () =>
+			var date = Ui.Get<System.Windows.Forms.DateTimePicker>(g, "dtDate");
+			Ui.Run(Stack(g), () =>
 			{
 				g.SetValue(new DateTime(2024, 3, 7, 14, 5, 0));
 				Assert.Equal(new DateTime(2024, 3, 7, 14, 5, 0), g.GetValue());

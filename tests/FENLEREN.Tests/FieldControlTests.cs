@@ -20,14 +20,8 @@ namespace FENLEREN.Tests
 		/// <summary>A right-to-left form holding the controls one under the other.</summary>
 		public static Form Stack(params Control[] controls)
 		{
-			var f = new Form { Width = 600, Height = 450, RightToLeft = RightToLeft.Yes };
-			int y = 10;
-			foreach (Control c in controls)
-			{
-				c.Location = new Point(150, y);
-				y += c.Height + 15;
-				f.Controls.Add(c);
-			}
+			Form f = Ui.Form(controls);
+			f.RightToLeft = RightToLeft.Yes;
 			return f;
 		}
 
@@ -46,18 +40,14 @@ namespace FENLEREN.Tests
 
 		static Control Inner(TextBox t)
 		{
-			return (Control)UiKeys.Field(t, "txtBox");
+			return Ui.Get<Control>(t, "txtBox");
 		}
 
 		/// <summary>Types into the first box, then leaves it with Tab; `then` runs once it has left.</summary>
 		static void TypeAndLeave(TextBox t, string typed, Action then)
 		{
 			var next = new TextBox();
-			UiKeys.Run(Stack(t, next),
-				() => { t.Focus(); UiKeys.Type(Inner(t), typed); },
-				() => UiKeys.Send(Inner(t), Keys.Tab),
-				then,
-				() => t.Text = "");
+			Ui.Run(Stack(t, next), (Action)(() => { t.Focus(); Ui.Type(Inner(t), typed); }), "{TAB}", then, (Action)(() => t.Text = ""));
 		}
 
 		[Theory]
@@ -68,9 +58,9 @@ namespace FENLEREN.Tests
 		public void TypingFilterRefusesKeysOutsideTheDataTypeWithTheErrorIcon(ExType type, string typed, string kept)
 		{
 			var t = new TextBox { DataType = type };
-			UiKeys.Run(Stack(t),
-				() => { t.Focus(); UiKeys.Type(Inner(t), typed); },
-				() => { Assert.Equal(kept, t.Text); Assert.Equal("error", ErrorOf(t)); UiKeys.Type(Inner(t), "5"); },
+			Ui.Run(Stack(t),
+				() => { t.Focus(); Ui.Type(Inner(t), typed); },
+				() => { Assert.Equal(kept, t.Text); Assert.Equal("error", ErrorOf(t)); Ui.Type(Inner(t), "5"); },
 				() => { Assert.Equal(kept + "5", t.Text); Assert.Equal("", ErrorOf(t)); });
 		}
 
@@ -157,8 +147,8 @@ namespace FENLEREN.Tests
 		public void UCaseUppercasesAssignedTextAndTheValue()
 		{
 			var t = new TextBox { UCase = true, Text = "abc" };
-			UiKeys.Run(Stack(t),
-				() => { Assert.Equal("ABC", t.Text); t.Focus(); t.SelectionStart = 3; UiKeys.Type(Inner(t), "d"); },
+			Ui.Run(Stack(t),
+				() => { Assert.Equal("ABC", t.Text); t.Focus(); t.SelectionStart = 3; Ui.Type(Inner(t), "d"); },
 				() => { Assert.Equal("ABCd", t.Text); Assert.Equal("ABCD", ((IControl)t).GetValue()); });
 		}
 
@@ -166,20 +156,18 @@ namespace FENLEREN.Tests
 		public void ShiftSpaceAppendsAHalfSpace()
 		{
 			var t = new TextBox();
-			UiKeys.Run(Stack(t),
-				() => { t.Focus(); UiKeys.Type(Inner(t), "ab"); },
-				() => UiKeys.Send(Inner(t), Keys.ShiftKey, Keys.Space),
-				() => UiKeys.Type(Inner(t), "c"),
-				() => Assert.Equal("ab\u200cc", t.Text));
+			Ui.Run(Stack(t),
+				(Action)(() => { t.Focus(); Ui.Type(Inner(t), "ab"); }), "+ ",
+				(Action)(() => Ui.Type(Inner(t), "c")),
+				(Action)(() => Assert.Equal("ab\u200cc", t.Text)));
 		}
 
 		[Fact]
 		public void EnterMovesToTheNextField()
 		{
 			TextBox first = new TextBox(), second = new TextBox();
-			UiKeys.Run(Stack(first, second),
-				() => { first.Focus(); UiKeys.Send(Inner(first), Keys.Enter); },
-				() => Assert.True(second.ContainsFocus));
+			Ui.Run(Stack(first, second),
+				(Action)(() => first.Focus()), "{ENTER}", (Action)(() => Assert.True(second.ContainsFocus)));
 		}
 
 		[Fact]
@@ -187,22 +175,22 @@ namespace FENLEREN.Tests
 		{
 			var t = new TextBox { Width = 200, MoreButton = true, Text = "hello" };
 			t.PromptProvider.Prompt = "شرح";
-			Control more = (Control)UiKeys.Field(UiKeys.Field(t, "btnMore"), "picButtonStyle");
+			Control more = Ui.Get<Control>(Ui.Get<Control>(t, "btnMore"), "picButtonStyle");
 			Func<TextBoxExForm> editor = () => Application.OpenForms.OfType<TextBoxExForm>().Single();
-			Func<string, Control> part = name => (Control)UiKeys.Field(editor(), name);
-			UiKeys.Run(Stack(t),
-				() => UiKeys.ClickAt(more, 5, 5),
-				() => { Assert.Equal("شرح", editor().Text); Assert.Equal("hello", part("txtBoxEx").Text); UiKeys.Type(Inner((TextBox)part("txtBoxEx")), " more "); },
-				() => UiKeys.ClickAt(part("buttAccept"), 5, 5),
-				() => { Assert.Empty(Application.OpenForms.OfType<TextBoxExForm>()); Assert.Equal("more hello", t.Text); UiKeys.ClickAt(more, 5, 5); },
-				() => UiKeys.Type(Inner((TextBox)part("txtBoxEx")), "x"),
-				() => UiKeys.ClickAt(part("buttReject"), 5, 5),
+			Func<string, Control> part = name => Ui.Get<Control>(editor(), name);
+			Ui.Run(Stack(t),
+				() => Ui.Click(more, new Point(5, 5)),
+				() => { Assert.Equal("شرح", editor().Text); Assert.Equal("hello", part("txtBoxEx").Text); Ui.Type(Inner((TextBox)part("txtBoxEx")), " more "); },
+				() => Ui.Click(part("buttAccept"), new Point(5, 5)),
+				() => { Assert.Empty(Application.OpenForms.OfType<TextBoxExForm>()); Assert.Equal("more hello", t.Text); Ui.Click(more, new Point(5, 5)); },
+				() => Ui.Type(Inner((TextBox)part("txtBoxEx")), "x"),
+				() => Ui.Click(part("buttReject"), new Point(5, 5)),
 				() =>
 				{
 					Assert.Empty(Application.OpenForms.OfType<TextBoxExForm>());
 					Assert.Equal("more hello", t.Text);
 					((IControl)t).EditLock = true;
-					Assert.False(((Control)UiKeys.Field(t, "btnMore")).Enabled);
+					Assert.False(Ui.Get<Control>(t, "btnMore").Enabled);
 				});
 		}
 
@@ -210,7 +198,7 @@ namespace FENLEREN.Tests
 		public void MoreButtonKeepsTheControlWidthWithTheTextBoxInside()
 		{
 			var t = new TextBox { Width = 200 };
-			UiKeys.Run(Stack(t), () =>
+			Ui.Run(Stack(t), () =>
 			{
 				t.MoreButton = true;
 				Assert.Equal(200, t.Width);
@@ -228,7 +216,7 @@ namespace FENLEREN.Tests
 			t.Required = true;
 			Form f = Stack(t);
 			Func<string, Label> label = text => f.Controls.OfType<Label>().SingleOrDefault(l => l.Text == text);
-			UiKeys.Run(f, () =>
+			Ui.Run(f, () =>
 			{
 				Assert.Equal("نام", t.FarsiName);
 				Assert.Equal(new Point(t.Right + 10, t.Top + 3), label("نام").Location);
@@ -264,7 +252,7 @@ namespace FENLEREN.Tests
 				else if (list != null)
 					list.Items.Add((string)item[0], item[1]);
 			var field = (IControl)c;
-			UiKeys.Run(Stack(c), () =>
+			Ui.Run(Stack(c), () =>
 			{
 				field.SetValue(value);
 				Assert.Equal(expected, field.GetValue());
@@ -286,7 +274,7 @@ namespace FENLEREN.Tests
 		{
 			var source = new FENLEREN.Infra.UI.Controls.RichTextBox { Text = "Salam" };
 			var target = new FENLEREN.Infra.UI.Controls.RichTextBox { DefaultValue = "d" };
-			UiKeys.Run(Stack(source, target), () =>
+			Ui.Run(Stack(source, target), () =>
 			{
 				((IControl)target).SetValue(((IControl)source).GetValue());
 				Assert.Equal("Salam", target.Text.TrimEnd());
@@ -306,14 +294,14 @@ namespace FENLEREN.Tests
 			var group = new GroupBox { Height = 70 };
 			var female = new RadioButton { Value = "F", Top = 35 };
 			group.Controls.AddRange(new Control[] { new RadioButton { Value = "M", Top = 15 }, female });
-			UiKeys.Run(Stack(check, group),
+			Ui.Run(Stack(check, group),
 				() =>
 				{
 					((IControl)group).SetValue("M");
 					((IControl)check).EditLock = true;
 					((IControl)group).EditLock = true;
-					UiKeys.ClickAt(check, 5, 5);
-					UiKeys.ClickAt(female, 5, 5);
+					Ui.Click(check, new Point(5, 5));
+					Ui.Click(female, new Point(5, 5));
 				},
 				() =>
 				{
@@ -323,8 +311,8 @@ namespace FENLEREN.Tests
 					Assert.True(check.Checked);
 					((IControl)check).EditLock = false;
 					((IControl)group).EditLock = false;
-					UiKeys.ClickAt(check, 5, 5);
-					UiKeys.ClickAt(female, 5, 5);
+					Ui.Click(check, new Point(5, 5));
+					Ui.Click(female, new Point(5, 5));
 				},
 				() => { Assert.False(check.Checked); Assert.Equal("F", ((IControl)group).GetValue()); });
 		}
@@ -336,7 +324,7 @@ namespace FENLEREN.Tests
 			tab.TabPages.Add("الف");
 			int changes = 0;
 			Func<int> exStyle = () => ((CreateParams)typeof(Control).GetProperty("CreateParams", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tab, null)).ExStyle & 0x400000;
-			UiKeys.Run(Stack(tab), () =>
+			Ui.Run(Stack(tab), () =>
 			{
 				tab.RightToLeftChanged += delegate { changes++; };
 				tab.Mirrored = true;
@@ -354,8 +342,8 @@ namespace FENLEREN.Tests
 			var button = new DropDownButton { Style = DropDownButton.ButtonStyle.More };
 			int clicks = 0;
 			button.Click += delegate { clicks++; };
-			UiKeys.Run(Stack(button),
-				() => UiKeys.ClickAt((Control)UiKeys.Field(button, "picButtonStyle"), 5, 5),
+			Ui.Run(Stack(button),
+				() => Ui.Click(Ui.Get<Control>(button, "picButtonStyle"), new Point(5, 5)),
 				() => Assert.Equal(1, clicks));
 		}
 
@@ -368,7 +356,7 @@ namespace FENLEREN.Tests
 			ErrorProvider provider = null;
 			Module.SetErrorProviderMessage(c, ref provider, "خطا");
 			Assert.Null(provider);
-			UiKeys.Run(Stack(c), () =>
+			Ui.Run(Stack(c), () =>
 			{
 				Module.SetErrorProviderMessage(c, ref provider, "خطا");
 				Assert.Equal("خطا", provider.GetError(c));

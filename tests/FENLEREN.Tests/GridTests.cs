@@ -153,8 +153,7 @@ namespace FENLEREN.Tests
 
 		static void Click(Control c, Point p)
 		{
-			Send(c, 0x201, 1, (p.Y << 16) | p.X);
-			Send(c, 0x202, 0, (p.Y << 16) | p.X);
+			Ui.Click(c, p);
 			Application.DoEvents();
 		}
 
@@ -164,20 +163,6 @@ namespace FENLEREN.Tests
 		{
 			Rectangle r = grid.GetCellBounds(row, col);
 			Click(grid, new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
-		}
-
-		/// <summary>Runs body; each message box it opens is answered with the button named answer and its text kept.</summary>
-		static List<string> Answer(string answer, Action body)
-		{
-			List<string> texts = new List<string>();
-			Database.Drive(body, f =>
-			{
-				texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-				foreach (Control b in f.Controls)
-					if (b is System.Windows.Forms.Button && b.Text.Replace("&", "") == answer)
-						((System.Windows.Forms.Button)b).PerformClick();
-			});
-			return texts;
 		}
 
 		Bitmap Snapshot()
@@ -297,16 +282,16 @@ namespace FENLEREN.Tests
 			Open(Table("T", "A", new object[] { "a" }, new object[] { "b" }), Column("A", new TextColumn()));
 			grid.NotifyMessage = true;
 			grid.Select(0);
-			Assert.Equal(new[] { "ركورد حذف شود؟" }, Answer("No", () => Key(Keys.Delete)));
+			Assert.Equal(new[] { "ركورد حذف شود؟" }, Ui.Answer("No", () => Key(Keys.Delete)));
 			Assert.Equal(2, Shown.Select().Length);
 			grid.Focus();
 			grid.Select(0);
-			Answer("Yes", () => Key(Keys.Delete));
+			Ui.Answer("Yes", () => Key(Keys.Delete));
 			Assert.Equal(new[] { "b" }, Shown.Select().Select(Row));
 
 			grid.EditLock = true;
 			grid.Select(0);
-			Assert.Empty(Answer("Yes", () => Key(Keys.Delete)));
+			Assert.Empty(Ui.Answer("Yes", () => Key(Keys.Delete)));
 		}
 
 		[Fact]
@@ -321,14 +306,14 @@ namespace FENLEREN.Tests
 			Shown.Rows[0].Delete();
 
 			bool valid = true;
-			Assert.Equal(new[] { "مقدار فيلد را پر كنيد" }, Answer("OK", () => valid = grid.Validate(true)));
+			Assert.Equal(new[] { "مقدار فيلد را پر كنيد" }, Ui.Answer("OK", () => valid = grid.Validate(true)));
 			Assert.False(valid);
 			Assert.Equal(new DataGridCell(1, 1), grid.CurrentCell);
 
 			Shown.Rows[2]["B"] = "z";
 			Shown.Rows[3]["A"] = "2";
 			Assert.True(grid.Validate(false));
-			Assert.Equal(new[] { "ركورد تكراري است" }, Answer("OK", () => valid = grid.CheckConstraints()));
+			Assert.Equal(new[] { "ركورد تكراري است" }, Ui.Answer("OK", () => valid = grid.CheckConstraints()));
 			Assert.False(valid);
 			Assert.Equal(0, grid.CurrentRowIndex);
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using FENLEREN.Infra.Common.Utils;
@@ -34,35 +33,30 @@ namespace FENLEREN.Tests
 		}
 
 		/// <summary>
-		/// client.Login() with the form filled in and Login clicked at each visit, `clicks` times at
-		/// most, then the form closed; message box texts are collected and the boxes closed.
+		/// client.Login() with the form filled in and Login clicked `clicks` times at most (inspect sees
+		/// the form before each click and after the last), then the form closed; the message box
+		/// texts are collected and the boxes closed.
 		/// </summary>
 		static bool LoginThroughForm(SecurityClient client, string user, string password, int clicks, List<string> messages, Action<Form> inspect = null)
 		{
-			bool busy = false, result = false;
-			int visits = 0;
-			Database.Drive(() => result = client.Login(), f =>
+			bool result = false;
+			var steps = new Action[clicks + 1];
+			for (int i = 0; i <= clicks; i++)
 			{
-				if (f.GetType().Name != "LoginForm")
+				bool click = i < clicks;
+				steps[i] = () =>
 				{
-					messages.Add((string)f.GetType().GetField("msgbox_text", Private).GetValue(f));
-					f.Close();
-					return;
-				}
-				if (busy)
-					return;
-				if (inspect != null)
-					inspect(f);
-				if (visits++ == clicks)
-				{
-					f.Close();
-					return;
-				}
-				Find(f, "txtUserName").Text = user;
-				Find(f, "txtPassword").Text = password;
-				busy = true;
-				f.BeginInvoke((MethodInvoker)delegate { ((Button)Find(f, "btnLogin")).PerformClick(); busy = false; });
-			});
+					Form f = Application.OpenForms[Application.OpenForms.Count - 1];
+					if (inspect != null)
+						inspect(f);
+					if (!click)
+						return;
+					Find(f, "txtUserName").Text = user;
+					Find(f, "txtPassword").Text = password;
+					((Button)Find(f, "btnLogin")).PerformClick();
+				};
+			}
+			messages.AddRange(Ui.Run(() => result = client.Login(), steps));
 			return result;
 		}
 
@@ -121,7 +115,7 @@ namespace FENLEREN.Tests
 			var messages = new List<string>();
 			string error = null;
 			bool result = LoginThroughForm(new SecurityClient { UiType = UILanguageType.English }, "", "secret", 1, messages,
-				f => error = ((ErrorProvider)f.GetType().GetField("errProvider", Private).GetValue(f)).GetError(Find(f, "txtUserName")));
+				f => error = Ui.Get<ErrorProvider>(f, "errProvider").GetError(Find(f, "txtUserName")));
 			Assert.False(result);
 			Assert.Equal("Please enter your username", error);
 			Assert.Empty(messages);
@@ -131,47 +125,41 @@ namespace FENLEREN.Tests
 		[Fact]
 		public void MultiSystemLoginUsesAndKeepsTheChosenSystem()
 		{
-			// Settings are read once per application domain: this login runs in one whose App.config has MultiSystem ON.
-			string config = Path.GetTempFileName();
-			File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile)
-				.Replace("key=\"MultiSystem\" value=\"OFF\"", "key=\"MultiSystem\" value=\"ON\""));
-			AppDomain domain = AppDomain.CreateDomain("MultiSystem", null,
-				new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
-			try { domain.DoCallBack(MultiSystemLogin); }
+			// Mono reads App.config once and RefreshSection does not re-read it: MultiSystem is turned
+			// ON in the loaded configuration (where AppSettings is made from at each call) for this test only.
+			object system = typeof(ConfigurationManager).GetProperty("ConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null, null);
+			var loaded = (Configuration)system.GetType().GetProperty("Configuration", Private).GetValue(system, null);
+			KeyValueConfigurationElement multiSystem = loaded.AppSettings.Settings["MultiSystem"];
+			string kept = SecurityClient.selectedSystemName;
+			multiSystem.Value = "ON";
+			try
+			{
+				Assert.Equal("ON", ConfigurationManager.AppSettings.Get("MultiSystem"));
+				SecurityClient.selectedSystemName = null;
+				var systems = new List<string>();
+				ComboBox combo = null;
+				Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f =>
+				{
+					combo = (ComboBox)Find(f, "cmbSystemNamesList");
+					foreach (object item in combo.Items)
+						systems.Add((string)item);
+					combo.SelectedItem = "Security";	// Accounting has no database: a login there fails
+				}));
+				Assert.Equal(new[] { "Accounting", "Security" }, systems);
+				string security = ConfigurationManager.ConnectionStrings["Security"].ConnectionString;
+				Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
+
+				// a later login, by a new client as DataEditor's re-login makes, is held to that system
+				Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList")));
+				Assert.False(combo.Enabled);
+				Assert.Equal("Security", combo.SelectedItem);
+				Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
+			}
 			finally
 			{
-				AppDomain.Unload(domain);
-				File.Delete(config);
+				multiSystem.Value = "OFF";
+				SecurityClient.selectedSystemName = kept;
 			}
-		}
-
-		static void MultiSystemLogin()
-		{
-			try { MultiSystemSteps(); }
-			catch (Exception e) { throw new Exception(e.Message); }	// xunit's exceptions can't leave the domain
-		}
-
-		static void MultiSystemSteps()
-		{
-			var client = new SecurityClient();
-			var systems = new List<string>();
-			ComboBox combo = null;
-			Assert.True(LoginThroughForm(client, "admin", "secret", 1, new List<string>(), f =>
-			{
-				combo = (ComboBox)Find(f, "cmbSystemNamesList");
-				foreach (object item in combo.Items)
-					systems.Add((string)item);
-				combo.SelectedItem = "Security";	// Accounting has no database: a login there fails
-			}));
-			Assert.Equal(new[] { "Accounting", "Security" }, systems);
-			string security = ConfigurationManager.ConnectionStrings["Security"].ConnectionString;
-			Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
-
-			// a later login, by a new client as DataEditor's re-login makes, is held to that system
-			Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList")));
-			Assert.False(combo.Enabled);
-			Assert.Equal("Security", combo.SelectedItem);
-			Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
 		}
 
 		[Fact]
