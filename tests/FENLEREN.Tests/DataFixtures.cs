@@ -39,14 +39,8 @@ namespace FENLEREN.Tests
 
 		public void Insert(FreeDataRow row, ref Identity identity)
 		{
-			using (var c = new NpgsqlConnection(QueryBFL.ConnectionString))
-			using (var cmd = new NpgsqlCommand("INSERT INTO " + table + "(" + string.Join(",", columns) + ") VALUES (" + string.Join(",", columns.Select(n => "@" + n)) + ")", c))
-			{
-				foreach (string n in columns)
-					cmd.Parameters.Add(new NpgsqlParameter(n, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = row[n] });
-				c.Open();
-				cmd.ExecuteNonQuery();
-			}
+			Database.Execute("INSERT INTO " + table + "(" + string.Join(",", columns) + ") VALUES (" + string.Join(",", columns.Select(n => "@" + n)) + ")",
+				columns.Select(n => new NpgsqlParameter(n, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = row[n] }).ToArray());
 		}
 	}
 

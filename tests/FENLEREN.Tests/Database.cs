@@ -20,11 +20,12 @@ namespace FENLEREN.Tests
 		public static readonly string ConnectionString = ConfigurationManager.AppSettings["ConnectionString"];
 		private static bool seeded;
 
-		public static void Execute(string sql)
+		public static void Execute(string sql, params NpgsqlParameter[] parameters)
 		{
 			using (var c = new NpgsqlConnection(ConnectionString))
 			using (var cmd = new NpgsqlCommand(sql, c))
 			{
+				cmd.Parameters.AddRange(parameters);
 				c.Open();
 				cmd.ExecuteNonQuery();
 			}

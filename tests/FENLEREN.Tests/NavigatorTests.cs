@@ -70,16 +70,7 @@ namespace FENLEREN.Tests
 			Ui.Run(Ui.Form(editor), (Action)(() =>
 			{
 				var m = new TableBindManager(table, editor);
-				m.Save = t =>
-				{
-					using (var c = new NpgsqlConnection(QueryBFL.ConnectionString))
-					using (var cmd = new NpgsqlCommand("INSERT INTO users(name, password) VALUES (@name, md5('x'))", c))
-					{
-						cmd.Parameters.AddWithValue("name", t.Rows[0]["name"]);
-						c.Open();
-						cmd.ExecuteNonQuery();
-					}
-				};
+				m.Save = t => Database.Execute("INSERT INTO users(name, password) VALUES (@name, md5('x'))", new NpgsqlParameter("name", t.Rows[0]["name"]));
 				Ui.Click(editor, "btnAddNew");
 				m.Current["name"] = "saved-in-scope";
 				if (afterFails)
