@@ -247,7 +247,8 @@ namespace FENLEREN.Infra.UI.Controls
 
 		void dtDate_ValueChanged(object sender, System.EventArgs e)
 		{
-
+			// A date the user picks gives the field a value, so GetValue returns it from then on.
+			_Value = dtDate.Value;
 		}
 		
 		void txtDate_Validating(object sender, System.ComponentModel.CancelEventArgs e)

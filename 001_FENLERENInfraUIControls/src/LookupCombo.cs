@@ -47,6 +47,7 @@ namespace FENLEREN.Infra.UI.Controls
                 case UILanguageType.Farsi:
                     this.RightToLeft = RightToLeft.Yes;
                     this.txtText.RightToLeft=RightToLeft.Yes;
+                    this._nullDisplayText = "--- اين فيلد مقدار ندارد ---";
                                 break;
                 case UILanguageType.English:
                     this.RightToLeft = RightToLeft.No;

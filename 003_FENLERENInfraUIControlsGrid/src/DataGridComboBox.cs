@@ -71,6 +71,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                     return true;
             }
 
+            // While the list is open its keys are its own: the grid does not preview them.
+            if (DroppedDown)
+                return ProcessKeyEventArgs(ref m);
             return base.ProcessKeyMessage(ref m);
         }
         

@@ -255,5 +255,21 @@ namespace FENLEREN.Tests
 				Assert.Equal("", ErrorOf(g));
 			});
 		}
+
+		[Fact]
+		public void GregorianDateTypedIntoAnEmptyFieldIsKept()
+		{
+			var g = new GregorianDateTimePicker { TimeControlEnable = true };
+			var date = Ui.Get<System.Windows.Forms.DateTimePicker>(g, "dtDate");
+			var time = Ui.Get<System.Windows.Forms.DateTimePicker>(g, "dtTime");
+			Ui.Run(Stack(g), (Action)(() =>
+				{
+					g.SetValue(new DateTime(2024, 3, 7, 14, 5, 0));
+					g.SetValue(DBNull.Value);
+					Assert.Equal(DBNull.Value, g.GetValue());
+					date.Focus();
+				}), "{RIGHT}{RIGHT}{RIGHT}11", (Action)(() => time.Focus()), "{RIGHT}08{RIGHT}45",
+				(Action)(() => Assert.Equal(new DateTime(2024, 3, 11, 8, 45, 0), g.GetValue())));
+		}
 	}
 }

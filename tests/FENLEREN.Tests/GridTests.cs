@@ -403,6 +403,25 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void ComboCellTakesTheItemPickedInItsOpenList()
+		{
+			DataGridComboBoxColumn k = Column("K", new DataGridComboBoxColumn("Text", "Value"));
+			k.Items.Add("one", "1");
+			k.Items.Add("two", "2");
+			Open(Table("T", "S,K", new object[] { "s", "1" }), Column("S", new TextColumn()), k);
+			List<string> changing = new List<string>();
+			grid.ColumnValueChanging += (s, e) => changing.Add(e.ColName + e.RowNo + "=" + e.Value);
+
+			ClickCell(0, 1);
+			Key(Keys.Alt | Keys.Down);	// the list opens
+			Key(Keys.Down);
+			Key(Keys.Alt | Keys.Down);	// and closes
+			ClickCell(0, 0);
+			Assert.Equal("2", Shown.Rows[0]["K"]);
+			Assert.Equal(new[] { "K0=2" }, changing);
+		}
+
+		[Fact]
 		public void DisplayColumnsShowRowNumbersButtonsLinksProgressAndPictures()
 		{
 			DataTable t = Table("T", "P,I", new object[] { "25", null }, new object[] { "75", null }, new object[] { null, null });

@@ -137,6 +137,16 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void LookupSwitchedBackToPersianShowsThePersianEmptyText()
+		{
+			LookupCombo lc = Combo();
+			lc.UIType = UILanguageType.English;
+			lc.UIType = UILanguageType.Persian;
+			Ui.Run(Ui.Form(lc), (Action)(() => lc.Value = DBNull.Value));
+			Assert.Equal("--- اين فيلد مقدار ندارد ---", lc.TextValue);
+		}
+
+		[Fact]
 		public void ErrorSetAgainAfterClearGoesToALiveProvider()
 		{
 			LookupCombo lc = Combo();
