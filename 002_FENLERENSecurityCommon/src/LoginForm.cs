@@ -50,6 +50,8 @@ namespace FENLEREN.Security.Common
             }
             set
             {
+                if (m_UIType == value)
+                    return;
                 m_UIType = value;
                 this.SetUIControls();
             }
@@ -404,9 +406,9 @@ namespace FENLEREN.Security.Common
                 return;
             if (selectedSystemName == "" || selectedSystemName == null)
                 return;
-            int selectedIndex = _ConnectionStrings.IndexOf(_ConnectionStrings[selectedSystemName]);
-            if (selectedIndex > 0 && cmbSystemNamesList.Items.Count >= selectedIndex)
-                cmbSystemNamesList.SelectedIndex = selectedIndex - 1;
+            int selectedIndex = cmbSystemNamesList.Items.IndexOf(selectedSystemName);
+            if (selectedIndex >= 0)
+                cmbSystemNamesList.SelectedIndex = selectedIndex;
             cmbSystemNamesList.Enabled = false;
         }
 

@@ -58,7 +58,7 @@ namespace FENLEREN.Security.Common
             }
             catch (Exception ex)
             {
-                users = null;
+                return new BooleanResult(false, ex.Message);
             }
 
             string x= CheckForInternetConnection() ? new CryptService().Check():string.Empty;

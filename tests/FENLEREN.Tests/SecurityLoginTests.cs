@@ -37,7 +37,7 @@ namespace FENLEREN.Tests
 		/// the form before each click and after the last), then the form closed; the message box
 		/// texts are collected and the boxes closed.
 		/// </summary>
-		static bool LoginThroughForm(SecurityClient client, string user, string password, int clicks, List<string> messages, Action<Form> inspect = null)
+		static bool LoginThroughForm(SecurityClient client, string user, string password, int clicks, List<string> messages, Action<Form> inspect = null, ConnectionStringSettingsCollection systems = null)
 		{
 			bool result = false;
 			var steps = new Action[clicks + 1];
@@ -56,7 +56,7 @@ namespace FENLEREN.Tests
 					((Button)Find(f, "btnLogin")).PerformClick();
 				};
 			}
-			messages.AddRange(Ui.Run(() => result = client.Login(), steps));
+			messages.AddRange(Ui.Run(() => result = systems == null ? client.Login() : client.Login(systems), steps));
 			return result;
 		}
 
@@ -152,6 +152,14 @@ namespace FENLEREN.Tests
 				// a later login, by a new client as DataEditor's re-login makes, is held to that system
 				Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList")));
 				Assert.False(combo.Enabled);
+				Assert.Equal("Security", combo.SelectedItem);
+				Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
+
+				// the same from a caller's own list of systems, with no LocalSqlServer entry before them
+				var own = new ConnectionStringSettingsCollection();
+				foreach (string name in systems)
+					own.Add(new ConnectionStringSettings(name, ConfigurationManager.ConnectionStrings[name].ConnectionString));
+				Assert.True(LoginThroughForm(new SecurityClient(), "admin", "secret", 1, new List<string>(), f => combo = (ComboBox)Find(f, "cmbSystemNamesList"), own));
 				Assert.Equal("Security", combo.SelectedItem);
 				Assert.Equal(security, Session.Current["CONNECTION_INFO"]);
 			}
