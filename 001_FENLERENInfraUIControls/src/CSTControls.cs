@@ -71,10 +71,14 @@ namespace FENLEREN.Infra.UI.Controls
 				if(components != null)
 					components.Dispose();
 				// Removing a freshly created delegate works because delegates compare equal by
-				// target and method.
-				_Control.Move -= new EventHandler(Control_Move);
-				_Control.ParentChanged -= new EventHandler(Control_ParentChanged);
-				_Control.Resize -= new EventHandler(Control_Resize);
+				// target and method. A provider built without a control has none to unhook.
+				if (_Control != null)
+				{
+					_Control.Move -= new EventHandler(Control_Move);
+					_Control.ParentChanged -= new EventHandler(Control_ParentChanged);
+					_Control.Resize -= new EventHandler(Control_Resize);
+					_Control.VisibleChanged -= new EventHandler(Control_VisibleChanged);
+				}
 				if ( _MandatorySignControl != null )
 					_MandatorySignControl.Dispose();
 				if ( _PromptControl != null )
@@ -123,7 +127,8 @@ namespace FENLEREN.Infra.UI.Controls
 				{
 					if ( _PromptControl != null )
 					{
-						_Control.Parent.Controls.Remove(_PromptControl);
+						if ( _Control.Parent != null )
+							_Control.Parent.Controls.Remove(_PromptControl);
 						_PromptControl.Dispose();
 						_PromptControl = null;
 					}
@@ -158,7 +163,8 @@ namespace FENLEREN.Infra.UI.Controls
 				{
 					if ( _MandatorySignControl != null )
 					{
-						_Control.Parent.Controls.Remove(_MandatorySignControl);
+						if ( _Control.Parent != null )
+							_Control.Parent.Controls.Remove(_MandatorySignControl);
 						_MandatorySignControl.Dispose();
 						_MandatorySignControl = null;
 					}
@@ -394,6 +400,7 @@ namespace FENLEREN.Infra.UI.Controls
 				{
 					components.Dispose();
 				}
+				_promptProvider.Dispose();
 			}
 			base.Dispose(disposing);
 		}

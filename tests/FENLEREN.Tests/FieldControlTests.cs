@@ -229,6 +229,20 @@ namespace FENLEREN.Tests
 			});
 		}
 
+		[Fact]
+		public void PromptAndAsteriskComeOffAFieldWithNoParentAndAProviderWithNoControlIsDisposed()
+		{
+			var t = new TextBox();
+			t.PromptProvider.Prompt = "نام";
+			t.Required = true;
+			t.PromptProvider.Prompt = "";
+			t.Required = false;
+			Ui.Run(Stack(t), () => Assert.Empty(t.Parent.Controls.OfType<Label>()));
+			using (var container = new System.ComponentModel.Container())
+				new PromptProvider(container);
+			new PromptProvider().Dispose();
+		}
+
 		[Theory]
 		[InlineData("TextBox", "abc", "abc", "d")]
 		[InlineData("CheckBox", true, true, true)]
