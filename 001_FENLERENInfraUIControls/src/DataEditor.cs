@@ -254,6 +254,8 @@ namespace FENLEREN.Infra.UI.Controls
             }
             set
             {
+                if (value == m_UIType)
+                    return;
                 m_UIType = value;
                 SetUIControls();
             }
@@ -293,8 +295,8 @@ namespace FENLEREN.Infra.UI.Controls
             }
 
             // Each button is mirrored around the control's width. For a width of 209, a button at
-            // Left 140 with width 68 has Right 208, so its new Left is 1. Every setting of UIType
-            // mirrors the buttons again, even when the language is unchanged.
+            // Left 140 with width 68 has Right 208, so its new Left is 1. The setter mirrors them
+            // only when the language changes.
             btnAddNew.Left = (this.Width - btnAddNew.Right);
             btnEdit.Left = this.Width - btnEdit.Right;
             btnDelete.Left = this.Width - btnDelete.Right;
@@ -671,7 +673,7 @@ namespace FENLEREN.Infra.UI.Controls
                     if (btnEdit.Visible)
                         btnDelete.Left = btnEdit.Left - btnDelete.Width;
                     else
-                        btnDelete.Left = btnAddNew.Left - btnDelete.Width;
+                        btnDelete.Left = btnEdit.Left;
                 }
             }
         }

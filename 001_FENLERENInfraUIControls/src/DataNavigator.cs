@@ -234,6 +234,8 @@ namespace FENLEREN.Infra.UI.Controls
 			}
 			set
 			{
+				if (value == m_UIType)
+					return;
 				m_UIType = value;
 				SetUIControls();
 			}
@@ -303,7 +305,7 @@ namespace FENLEREN.Infra.UI.Controls
 	
 			// This mirrors each child within its container: new Left = container width - old
 			// Right. For example, btnFirst at Left 263, width 26 (Right 289) in a 291-wide control
-			// moves to Left 2. It runs on every set, starting from the current positions.
+			// moves to Left 2. It runs on each change of language, starting from the current positions.
 			this.btnFirst.Left = this.Width - this.btnFirst.Right;
 			this.btnLast.Left = this.Width - this.btnLast.Right;
 			this.btnNext.Left = this.Width - this.btnNext.Right;

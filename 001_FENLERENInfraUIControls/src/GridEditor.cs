@@ -162,6 +162,8 @@ namespace FENLEREN.Infra.UI.Controls
         {
             get { return m_UIType; }
             set { 
+                if (value == m_UIType)
+                    return;
                 m_UIType = value;
                 SetUIControls();
             }

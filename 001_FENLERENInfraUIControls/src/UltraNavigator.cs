@@ -231,6 +231,8 @@ namespace FENLEREN.Infra.UI.Controls
 			get { return m_UIType; }
 			set
 			{
+				if (value == m_UIType)
+					return;
 				m_UIType = value;
 				SetUIControls();
 			}
@@ -256,9 +258,8 @@ namespace FENLEREN.Infra.UI.Controls
 			// The navigator's own width is computed from its current Left and Right, so on a 469
 			// wide control with the navigator at 0..223 it moves to 246.
 			dataNavigator.Left = Width - dataNavigator.Right;
-			// The editor is placed at the same offset as the navigator, taken from the navigator's
-			// new right edge.
-			dataEditor.Left = Width - dataNavigator.Right;
+			// The editor is mirrored the same way, from its own right edge.
+			dataEditor.Left = Width - dataEditor.Right;
 
 			// The language is passed to both parts after the layout above, so their own layout
 			// follows the new position.

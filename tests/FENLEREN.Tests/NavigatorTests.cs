@@ -159,6 +159,25 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void NavigatorSetToItsLanguageAgainKeepsItsLayout()
+		{
+			var navigator = new DataNavigator();
+			var first = Ui.Get<Button>(navigator, "btnFirst");
+			var of = Ui.Get<Label>(navigator, "lblOf");
+			var seen = new List<string>();
+			Action note = () => seen.Add(first.Left + " " + first.ImageIndex + " " + of.Left);
+			Ui.Run(Ui.Form(navigator), (Action)(() =>
+			{
+				navigator.UIType = UILanguageType.Persian;
+				note();
+				navigator.UIType = UILanguageType.English;
+				navigator.UIType = UILanguageType.English;
+				note();
+			}));
+			Assert.Equal(new[] { "263 0 43", "2 2 46" }, seen);
+		}
+
+		[Fact]
 		public void GridAndDialogEditorsSaveRejectAndEdit()
 		{
 			var grid = new GridEditor();
