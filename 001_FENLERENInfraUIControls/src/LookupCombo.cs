@@ -42,6 +42,7 @@ namespace FENLEREN.Infra.UI.Controls
         }
         private void SetUIControls()
         {
+            RightToLeft direction = this.txtText.RightToLeft;
             switch (this.m_UIType)
             {
                 case UILanguageType.Farsi:
@@ -55,9 +56,11 @@ namespace FENLEREN.Infra.UI.Controls
                     this._nullDisplayText = "--- Null Value ----";
                     break;
             }
-            // Mirrors each child horizontally inside the control so the layout follows the new
-            // reading direction. For example, with Width 220 a box with Left 170 and Width 50
+            // Mirrors each child horizontally inside the control when the reading direction
+            // changes. For example, with Width 220 a box with Left 170 and Width 50
             // (Right 220) moves to Left 0.
+            if (this.txtText.RightToLeft == direction)
+                return;
             this.txtText.Left = this.Width - this.txtText.Right;
             this.buttonLov.Left = this.Width - this.buttonLov.Right;
             this.txtCode.Left = this.Width - this.txtCode.Right;
@@ -207,24 +210,24 @@ namespace FENLEREN.Infra.UI.Controls
         }
         void IControl.Focus()
         {
-            txtCode.Focus();
+            if (_lovStyle == LovStyle.TextButton)
+                txtText.Focus();
+            else
+                txtCode.Focus();
         }
         #endregion
         #region Protected Methods
         /// <summary>
-        /// Exceptions thrown by Changed handlers are swallowed, and so is the exception when no
-        /// handler is attached, so a failing subscriber never breaks editing.
+        /// Raises Changed when a handler is attached; an exception thrown by a handler reaches the
+        /// caller.
         /// </summary>
         protected void OnChanged(EventArgs e)
         {
 
-            try
+            if (Changed != null)
             {
                 Changed(this, e);
 
-            }
-            catch
-            {
             }
         }
         protected override void OnGotFocus(EventArgs e)
@@ -258,19 +261,19 @@ namespace FENLEREN.Infra.UI.Controls
             set
             {
 
-                // This is reference equality on object, so a boxed number equal to the current
-                // value still counts as different and triggers a reload and Changed.
-                if (!(_value == value))
+                // Values are compared with Equals, so a boxed number equal to the current value
+                // is no change and triggers neither a reload nor Changed.
+                if (!Equals(_value, value))
                 {
                     _value = value;
                     // With SelfSupport off no lookup is done and the raw value is shown as the
-                    // code; a null value would throw on ToString here.
+                    // code; a null value shows an empty code.
                     if (_selfSupport)
                         populateValue();
                     else
                     {
                         TextValue = "";
-                        CodeValue = _value.ToString();
+                        CodeValue = Convert.ToString(_value);
                     }
                     OnChanged(new EventArgs());
 

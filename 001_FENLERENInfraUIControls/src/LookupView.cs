@@ -59,17 +59,14 @@ namespace FENLEREN.Infra.UI.Controls
 		public event System.EventHandler Changed;
 
 		/// <summary>
-		/// Any exception thrown by a subscriber is swallowed, including the null reference raised
-		/// when nobody has subscribed.
+		/// Raises Changed when someone has subscribed; an exception thrown by a subscriber reaches
+		/// the caller.
 		/// </summary>
 		protected void OnChanged(System.EventArgs e)
 		{
-			try
+			if (Changed != null)
 			{
 				Changed(this, e);
-			}
-			catch
-			{
 			}
 		}
 
@@ -128,6 +125,7 @@ namespace FENLEREN.Infra.UI.Controls
 			set
 			{
 				_caption = value;
+				this.Text = _caption;
 			}
 		}
 
@@ -159,7 +157,7 @@ namespace FENLEREN.Infra.UI.Controls
 		bool _besideRowClick = false;
 
 		/// <summary>
-		/// _caption is still null at this point, so the form title starts empty until
+		/// _caption is still null at this point, so the form title starts empty until Caption or
 		/// HeaderCaptions sets it.
 		/// </summary>
 		public LookupView()
@@ -206,6 +204,8 @@ namespace FENLEREN.Infra.UI.Controls
 			get{return m_UIType;}
 			set 
 			{
+				if ( value == m_UIType )
+					return ;
 				m_UIType = value ; 
 				SetUIControls () ;
 			}
@@ -513,18 +513,19 @@ namespace FENLEREN.Infra.UI.Controls
 			string _strFilter = columnName + " like '%" + txtSearch.Text.Trim() + "%' AND (" + _criteria + ")";
 
 			// Single quotes are doubled so that input such as O'Brien stays a valid RowFilter
-			// string literal.
+			// string literal; in a like pattern *, %, [ and ] are bracketed to match themselves.
+			string likeText = System.Text.RegularExpressions.Regex.Replace(txtSearch.Text.Trim().Replace("'", "''"), @"[\[\]*%]", "[$0]");
 			if (_searchOperator == FENLEREN.Infra.UI.Controls.Enumeration.SearchOperator.Center)
-				_dataView.RowFilter = columnName + " like '%" + txtSearch.Text.Trim().Replace("'", "''") + "%'";      
+				_dataView.RowFilter = columnName + " like '%" + likeText + "%'";      
 
 			else if (_searchOperator == FENLEREN.Infra.UI.Controls.Enumeration.SearchOperator.Equal)
 				_dataView.RowFilter = columnName + " = '" + txtSearch.Text.Trim().Replace("'", "''") + "'";
 
 			else if (_searchOperator == FENLEREN.Infra.UI.Controls.Enumeration.SearchOperator.Left)
-				_dataView.RowFilter = columnName + " like '" + txtSearch.Text.Trim().Replace("'", "''") + "%'";
+				_dataView.RowFilter = columnName + " like '" + likeText + "%'";
 
 			else if (_searchOperator == FENLEREN.Infra.UI.Controls.Enumeration.SearchOperator.Right)
-				_dataView.RowFilter = columnName + " like '%" + txtSearch.Text.Trim().Replace("'", "''") + "'";
+				_dataView.RowFilter = columnName + " like '%" + likeText + "'";
 
 			lookupdataGrid.DataSource = _dataView;
 		}
@@ -605,7 +606,7 @@ namespace FENLEREN.Infra.UI.Controls
 			{
 				int difference = _lookUpHieght - this.Height;
 				this.Height = _lookUpHieght;
-				lookupdataGrid.Height = 200 + difference;
+				lookupdataGrid.Height += difference;
 				buttAccept.Location = new System.Drawing.Point(buttAccept.Location.X,buttAccept.Location.Y + difference);
 				buttReject.Location = new System.Drawing.Point(buttReject.Location.X,buttReject.Location.Y + difference);
 			}
@@ -731,7 +732,7 @@ namespace FENLEREN.Infra.UI.Controls
 			if (fittedWidth > gridWidth)
 				return;
 			if (columnsWidth < gridWidth)
-				TableStyles[0].GridColumnStyles[columnsCount-iterations].Width = gridWidth - columnsWidth;					
+				TableStyles[0].GridColumnStyles[columnsCount-iterations].Width += gridWidth - fittedWidth;					
 		}
 
 		protected override void OnSizeChanged(System.EventArgs e)

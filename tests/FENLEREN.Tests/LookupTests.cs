@@ -14,7 +14,7 @@ namespace FENLEREN.Tests
 	/// <summary>LookupCombo and its pop-up LookupView on a form, over PostgreSQL (Query + QueryBFL, or a facade).</summary>
 	public class LookupTests
 	{
-		const string Items = "SELECT * FROM (VALUES (1, 'a1', 'alpha'), (2, 'b2', 'beta'), (3, 'c3', 'alphabet')) v(id, code, title)";
+		const string Items = "SELECT * FROM (VALUES (1, 'a1', 'alpha'), (2, 'b2', 'beta'), (3, 'c3', 'alphabet'), (4, 'd4', 'a*b [c]')) v(id, code, title)";
 		const string Unknown = "كد وارد شده در ليست موجود نمي باشد ";
 
 		static LookupCombo Combo(bool service = false, SearchOperator titleSearch = SearchOperator.Center)
@@ -111,6 +111,23 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void PopupSearchTakesAsteriskAndBracketAsPlainText()
+		{
+			LookupCombo lc = Combo();
+			int found = -1;
+			Ui.Run(Ui.Form(lc), (Action)(() => Code(lc).Focus()), "{F9}",
+				(Action)(() => Ui.Get<System.Windows.Forms.ComboBox>(View, "cmbSearch").SelectedIndex = 1),
+				(Action)(() => Ui.Type(Ui.Get<TextBox>(View, "txtSearch"), "a*b [")), "{ENTER}",
+				(Action)(() =>
+				{
+					found = ((DataView)Grid.DataSource).Count;
+					Ui.Click(View, "buttAccept");
+				}));
+			Assert.Equal(1, found);
+			Assert.Equal(4, lc.Value);
+		}
+
+		[Fact]
 		public void EnterOrOkWithNoRowFoundPicksNothing()
 		{
 			LookupCombo lc = Combo();
@@ -120,6 +137,39 @@ namespace FENLEREN.Tests
 				(Action)(() => Assert.Null(View)));
 			Assert.Equal(1, lc.Value);
 			Assert.Equal("a1", lc.CodeValue);
+		}
+
+		[Fact]
+		public void ValueWithoutSelfSupportShowsTheRawValueAndTakesNull()
+		{
+			LookupCombo lc = Combo();
+			lc.SelfSupport = false;
+			string shown = null;
+			Ui.Run(Ui.Form(lc), (Action)(() =>
+			{
+				lc.Value = 7;
+				shown = lc.CodeValue;
+				lc.Value = null;
+			}));
+			Assert.Equal("7", shown);
+			Assert.Equal("", lc.CodeValue);
+		}
+
+		[Fact]
+		public void LookupSetToItsLanguageAgainKeepsTheCodeBoxWhereItIs()
+		{
+			LookupCombo lc = Combo();
+			int persian = -1, english = -1;
+			Ui.Run(Ui.Form(lc), (Action)(() =>
+			{
+				lc.UIType = UILanguageType.Persian;
+				persian = Code(lc).Left;
+				lc.UIType = UILanguageType.English;
+				lc.UIType = UILanguageType.English;
+				english = Code(lc).Left;
+			}));
+			Assert.Equal(150, persian);
+			Assert.Equal(0, english);
 		}
 
 		[Fact]
