@@ -71,11 +71,17 @@ namespace FENLEREN.Infra.UI.Controls
             // The flag stays set only while Checked is assigned, letting internal changes through
             // even when EditLock is on.
             _setInternalValue = true;
-            if (value.Equals(DBNull.Value))
-                this.Checked = false;
-            else
-                this.Checked = Convert.ToBoolean(value);
-            _setInternalValue = false;
+            try
+            {
+                if (value.Equals(DBNull.Value))
+                    this.Checked = false;
+                else
+                    this.Checked = Convert.ToBoolean(value);
+            }
+            finally
+            {
+                _setInternalValue = false;
+            }
         }
         object IControl.GetValue()
         {

@@ -218,8 +218,8 @@ namespace FENLEREN.Infra.UI.Controls
         private string _displayMember = "";
         private string _valueMember = "";
         /// <summary>
-        /// Farsi prompt for the null entry; the English text replaces it only when the language is
-        /// English at construction time.
+        /// Farsi prompt for the null entry; the English text replaces it when Language is set to
+        /// English.
         /// </summary>
         private string _nullDisplayText = "--انتخاب از ليست--";
         private bool _showNull = true;
@@ -285,13 +285,13 @@ namespace FENLEREN.Infra.UI.Controls
             }
             // Matches by ToString, so 5 and "5" select the same item. The first match wins; with
             // no match the selection stays unchanged. A null value, or an item whose Value is
-            // null, throws.
+            // null, reads as "", like DBNull.Value.
             set
             {
                
                 for (int i = 0; i < this.Items.Count; i++)
                 {
-                    if (Items[i].Value.ToString() == value.ToString())
+                    if (Convert.ToString(Items[i].Value) == Convert.ToString(value))
                     {
                         this.SelectedIndex = i;
                         return;
@@ -525,7 +525,12 @@ namespace FENLEREN.Infra.UI.Controls
         public KeyboardLanguages Language
         {
             get { return _language; }
-            set { _language = value; }
+            set
+            {
+                _language = value;
+                if (_language == KeyboardLanguages.English)
+                    _nullDisplayText = "--- Select From List ---";
+            }
         }
 
         void IControl.Focus()

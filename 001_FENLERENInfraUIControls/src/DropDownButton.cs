@@ -87,19 +87,25 @@ namespace FENLEREN.Infra.UI.Controls
 			// A missing resource name gives a null stream and Image.FromStream then throws, so
 			// every prefix needs all three bitmaps.
 			Stream str = Assembly.GetExecutingAssembly().GetManifestResourceStream(_imagePrefix + "Enter.bmp");
+			Image old = picButtonStyle.Image;
 			picButtonStyle.Image = Image.FromStream(str);
+			old.Dispose();
 		}
 
 		private void picButtonStyle_MouseLeave(object sender, EventArgs e)
 		{
 			Stream str = Assembly.GetExecutingAssembly().GetManifestResourceStream(_imagePrefix + "Leave.bmp");
+			Image old = picButtonStyle.Image;
 			picButtonStyle.Image = Image.FromStream(str);
+			old.Dispose();
 		}
 
 		private void picButtonStyle_MouseDown(object sender, MouseEventArgs e)
 		{
 			Stream str = Assembly.GetExecutingAssembly().GetManifestResourceStream(_imagePrefix + "Click.bmp");
+			Image old = picButtonStyle.Image;
 			picButtonStyle.Image = Image.FromStream(str);
+			old.Dispose();
 		}
 
 		private void picButtonStyle_MouseUp(object sender, MouseEventArgs e)
@@ -107,7 +113,9 @@ namespace FENLEREN.Infra.UI.Controls
 			// Releasing the button returns to the hover image, because the pointer is still over
 			// the control.
 			Stream str = Assembly.GetExecutingAssembly().GetManifestResourceStream(_imagePrefix + "Enter.bmp");
+			Image old = picButtonStyle.Image;
 			picButtonStyle.Image = Image.FromStream(str);
+			old.Dispose();
 		}
 
 		private void picButtonStyle_Click(object sender, EventArgs e)

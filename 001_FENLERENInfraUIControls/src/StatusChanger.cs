@@ -175,8 +175,8 @@ namespace FENLEREN.Infra.UI.Controls
             }
             get
             {
-                // Removes every occurrence of the prefix, not only a leading one.
-                return _DefaultValue.Replace(DefaultValueIdentifyer, "");
+                // Removes the leading prefix only.
+                return _DefaultValue.Substring(DefaultValueIdentifyer.Length);
             }
         }
         #endregion
@@ -517,18 +517,18 @@ namespace FENLEREN.Infra.UI.Controls
             {
                 if (selectedValue != null)
                 {
-                    return selectedValue.Replace(DefaultValueIdentifyer, "");
+                    return selectedValue.Substring(DefaultValueIdentifyer.Length);
                 }
                 else if (ctMenu.Commands.Contains(_DefaultValue))
-                    return ctMenu.Commands[_DefaultValue].Key.Replace(DefaultValueIdentifyer, "");
+                    return ctMenu.Commands[_DefaultValue].Key.Substring(DefaultValueIdentifyer.Length);
                 else return "";
             }
             set
             {
                 string newVal;
-                // A value that already holds the prefix is used as is, so either form can be
+                // A value that already starts with the prefix is used as is, so either form can be
                 // passed in.
-                if (value.Contains(DefaultValueIdentifyer))
+                if (value.StartsWith(DefaultValueIdentifyer))
                     newVal = value;
                 else newVal = DefaultValueIdentifyer + value;
 
@@ -593,6 +593,8 @@ namespace FENLEREN.Infra.UI.Controls
             {
                 components.Dispose();
             }
+            if (disposing)
+                ctMenu.Dispose();
             base.Dispose(disposing);
         }
 
