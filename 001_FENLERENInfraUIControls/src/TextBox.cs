@@ -128,8 +128,10 @@ namespace FENLEREN.Infra.UI.Controls
             if (DataType.Equals(ExType.Money))
             {
                 string _number = txtBox.Text.Trim();
-                if (_number != "")
-                    txtBox.Text = Convert.ToDouble(_number) == 0 ? "0" : Convert.ToDouble(_number).ToString(_DataFormat);
+                double _result;
+                // Text that is no number (pasted, "..5") is left as it is instead of throwing.
+                if (_number != "" && double.TryParse(_number, out _result))
+                    txtBox.Text = _result == 0 ? "0" : _result.ToString(_DataFormat);
             }
         }
 
@@ -682,6 +684,8 @@ namespace FENLEREN.Infra.UI.Controls
                 System.Drawing.SolidBrush backgroundBrush = new System.Drawing.SolidBrush(this.txtBox.BackColor);
                 e.Graphics.FillRectangle(backgroundBrush, new Rectangle(1, 1, txtBox.Right - 1, this.Height - 2));
                 e.Graphics.DrawRectangle(_pen, new Rectangle(0, 0, txtBox.Right, this.Height - 1));
+                _pen.Dispose();
+                backgroundBrush.Dispose();
             }
         } // OnPaint
 
@@ -771,6 +775,10 @@ namespace FENLEREN.Infra.UI.Controls
         /// </summary>
         private void txtBox_KeyPress(object sender, KeyPressEventArgs e)
         {
+            // Outside General, a digit of another script (the Farsi keyboard types Persian ones) is
+            // taken as its ASCII digit, the only digits the conversions and checks below read.
+            if (!DataType.Equals(ExType.General) && char.IsDigit(e.KeyChar))
+                e.KeyChar = (char)('0' + (int)char.GetNumericValue(e.KeyChar));
             if (DataType.Equals(ExType.Int))
             {
                 if (!(char.IsDigit(e.KeyChar)) && !(char.IsControl(e.KeyChar)))
@@ -834,6 +842,7 @@ namespace FENLEREN.Infra.UI.Controls
                this.PromptProvider.Prompt == "" ? this.Tag.ToString() : this.PromptProvider.Prompt);
             ExTextBox.Changed += new EventHandler(ExText_Changed);
             ExTextBox.ShowDialog();
+            ExTextBox.Dispose();
         } // ShowExtendedTextBox()
 
         private void ExText_Changed(object sender, EventArgs e)
@@ -1143,8 +1152,8 @@ namespace FENLEREN.Infra.UI.Controls
             if (Location.X < ParentScreen.X) this.Left = ParentScreen.X;
             if (Location.Y < ParentScreen.Y) this.Top = ParentScreen.Y;
             // If the form would run past the screen bottom, it opens above the control instead.
-            if (this.Bottom > ParentScreen.Height) this.Top = (_FondParent.Y - txtBox.Height - this.Height);
-            if (this.Right > ParentScreen.Width) this.Left = (ParentScreen.Width - this.Width);
+            if (this.Bottom > ParentScreen.Bottom) this.Top = (_FondParent.Y - txtBox.Height - this.Height);
+            if (this.Right > ParentScreen.Right) this.Left = (ParentScreen.Right - this.Width);
         } // AdjustPosition
 
         /// <summary> 

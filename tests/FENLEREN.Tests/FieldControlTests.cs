@@ -69,6 +69,7 @@ namespace FENLEREN.Tests
 		[InlineData("123", "12:03")]
 		[InlineData("9", "09:00")]
 		[InlineData("9:5", "09:05")]
+		[InlineData("۹۳۰", "09:30")]
 		public void TimeIsCleanedUpOnLeaving(string typed, string shown)
 		{
 			var t = new TextBox { DataType = ExType.Time };
@@ -125,6 +126,15 @@ namespace FENLEREN.Tests
 				((IControl)custom).SetValue(1234.5);
 				Assert.Equal("1,234.50", custom.Text);
 			});
+		}
+
+		[Theory]
+		[InlineData("۱۲۳۴۵۶۷", "1,234,567")]
+		[InlineData("..5", "..5")]
+		public void MoneyInPersianDigitsIsFormattedAndTextThatIsNoNumberIsKept(string typed, string shown)
+		{
+			var t = new TextBox { DataType = ExType.Money };
+			TypeAndLeave(t, typed, () => Assert.Equal(shown, t.Text));
 		}
 
 		[Fact]
