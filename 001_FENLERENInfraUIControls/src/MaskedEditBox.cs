@@ -92,7 +92,7 @@ namespace FENLEREN.Infra.UI.Controls
 			set { _FarsiName = value ;}
 		}
 
-		[DefaultValue(false)]
+		[DefaultValue(true)]
 		public bool Resetable
 		{
 			get{return _Resetable;}
@@ -169,7 +169,7 @@ namespace FENLEREN.Infra.UI.Controls
 			base.Select();
 		}
 
-		[DefaultValue(KeyboardLanguages.English)]
+		[DefaultValue(KeyboardLanguages.Farsi)]
 		public KeyboardLanguages Language
 		{
 			get{return _language;}

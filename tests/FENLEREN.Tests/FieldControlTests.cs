@@ -294,6 +294,15 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void DesignerWritesAMaskedEditBoxSetOffItsOwnDefaults()
+		{
+			var box = new MaskedEditBox { Resetable = false, Language = KeyboardLanguages.English };
+			var properties = System.ComponentModel.TypeDescriptor.GetProperties(box);
+			Assert.True(properties["Resetable"].ShouldSerializeValue(box));
+			Assert.True(properties["Language"].ShouldSerializeValue(box));
+		}
+
+		[Fact]
 		public void RichTextBoxValueIsItsRtf()
 		{
 			var source = new FENLEREN.Infra.UI.Controls.RichTextBox { Text = "Salam" };
