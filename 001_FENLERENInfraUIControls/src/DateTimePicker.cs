@@ -130,7 +130,8 @@ namespace FENLEREN.Infra.UI.Controls
 			}
 			set
 			{
-				_DefaultValue = value;
+				// No default (null) is kept as "", which Value and Reset take as an empty date.
+				_DefaultValue = value == null ? "" : value;
 			}
 		}
 
@@ -640,12 +641,12 @@ namespace FENLEREN.Infra.UI.Controls
 				{
 					if (int.Parse(e.KeyChar.ToString()) > 2)
 						e.KeyChar = (char)0;
-					else if (int.Parse(e.KeyChar.ToString()) == 2 && int.Parse(msk.Text[1].ToString()) > 3)
+					else if (int.Parse(e.KeyChar.ToString()) == 2 && msk.Text[1] > '3' && msk.Text[1] <= '9')
 						e.KeyChar = (char)0;
 				}
 				else if (msk.SelectionStart == 1)
 				{
-					if (int.Parse(msk.Text[0].ToString()) == 2 && int.Parse(e.KeyChar.ToString()) > 3)
+					if (msk.Text[0] == '2' && int.Parse(e.KeyChar.ToString()) > 3)
 						e.KeyChar = (char)0;
 				}
 				else if (msk.SelectionStart == 2 || msk.SelectionStart == 3)
@@ -658,9 +659,16 @@ namespace FENLEREN.Infra.UI.Controls
 
 		private void txtTime_Validated(object sender, EventArgs e)
 		{			
-			// The text is split as "hh:mm", for example "08:30" becomes hour 8 and minute 30.
-			m_Hour = int.Parse(txtTime.Text.Split(':')[0]);
-			m_Minute = int.Parse(txtTime.Text.Split(':')[1]);
+			// The text is split as "hh:mm", for example "08:30" becomes hour 8 and minute 30. A time
+			// the field does not hold whole (cleared, partly erased, past 23:59) keeps the last one,
+			// which the field shows again.
+			int hour, minute;
+			if (int.TryParse(txtTime.Text.Split(':')[0], out hour) && int.TryParse(txtTime.Text.Split(':')[1], out minute) && hour < 24 && minute < 60)
+			{
+				m_Hour = hour;
+				m_Minute = minute;
+			}
+			txtTime.Text = TimeValue;
 			TimeChanged();
 		}
 
@@ -748,6 +756,8 @@ namespace FENLEREN.Infra.UI.Controls
 				e.Graphics.FillRectangle(lineBrush, txtTime.Left, 0, txtTime.Width+1, this.Height - 1);
 				e.Graphics.DrawRectangle(linePen, txtTime.Left-1, 0, txtTime.Width+1, this.Height - 1);
 			}
+			linePen.Dispose();
+			lineBrush.Dispose();
 
 		}
 		private void DateTimePicker_Resize(object sender, EventArgs e)

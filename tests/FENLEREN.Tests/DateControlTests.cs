@@ -138,6 +138,21 @@ namespace FENLEREN.Tests
 				(Action)(() => Assert.Equal(d.Minute, ((DateTime)((IControl)d).GetValue()).Minute)));
 		}
 
+		[Fact]
+		public void TimeClearedOrPartlyTypedKeepsTheLastTime()
+		{
+			var d = new DateTimePicker { TimeControlEnable = true, Width = 180 };
+			((IControl)d).SetValue(new DateTime(2023, 5, 22, 10, 15, 0));
+			MaskTextBox time = Box(d, "txtTime");
+			// The form closes with "2_:__" in the time field, which it validates then.
+			Ui.Run(Stack(d),
+				() => { time.Focus(); time.SelectAll(); Ui.Press(time, Keys.Delete); },
+				() => { Assert.Equal("__:__", time.Text); Ui.Type(time, "2"); },
+				() => Assert.Equal("2_:__", time.Text));
+			Assert.Equal("10:15", time.Text);
+			Assert.Equal(new DateTime(2023, 5, 22, 10, 15, 0), ((IControl)d).GetValue());
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
