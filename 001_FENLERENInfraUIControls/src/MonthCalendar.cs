@@ -220,6 +220,7 @@ namespace FENLEREN.Infra.UI.Controls
 			ps[1] = new Point(14, 12);
 			ps[2] = new Point(14, 14);
 			g.FillRectangle(b, 0, 0, 10, 10);
+			g.Dispose();
 			base.OnPaint(e);
 		}
 
@@ -242,7 +243,9 @@ namespace FENLEREN.Infra.UI.Controls
 					days[hitDayIndex].Top,
 					30,
 					days[hitDayIndex].Height);
+				graphics.Dispose();
 			}
+			p.Dispose();
 			if (e.Button == MouseButtons.Left && _todayRect.Contains(e.X, e.Y))
 			{
 				this.Value = DateTime.Today;
@@ -289,9 +292,11 @@ namespace FENLEREN.Infra.UI.Controls
 							days[_HitDay].Top,
 							30,
 							days[_HitDay].Height);
-						_HitDay = hitDayIndex2;
 					}
+					_HitDay = hitDayIndex2;
 				}
+				p.Dispose();
+				this.graphics.Dispose();
 			}
 			base.OnMouseMove(e);
 		}
@@ -308,13 +313,16 @@ namespace FENLEREN.Infra.UI.Controls
 			if (_HitDay > -1)
 			{
 				p.Color = this.BackColor;
+				graphics = CreateGraphics();
 				graphics.DrawRectangle(
 					p,
 					days[_HitDay].Left + days[_HitDay].Width / 2 - 35,
 					days[_HitDay].Top,
 					30,
 					days[_HitDay].Height);
+				graphics.Dispose();
 			}
+			p.Dispose();
 			//End Erase DayHit Mark
 			if (hitDayIndex > -1)
 			{
@@ -408,6 +416,8 @@ namespace FENLEREN.Infra.UI.Controls
 			//End Painting Header Area
 			//Paint Week days of Month
 			PaintWeekDays();
+			pen.Dispose();
+			this.graphics.Dispose();
 			//Paint Year
 			PaintYear();
 			//Paint Month
@@ -436,6 +446,9 @@ namespace FENLEREN.Infra.UI.Controls
 			graphics.DrawString(lblWidthGetter.Text, YearFont, p.Brush, this._yearRect, format);
 			// Restores the control font on the measuring label so later measurements use it.
 			lblWidthGetter.Font = this.Font;
+			YearFont.Dispose();
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void PaintMonth()
@@ -451,6 +464,9 @@ namespace FENLEREN.Infra.UI.Controls
 			format.Alignment = StringAlignment.Center;
 			graphics.DrawString(lblWidthGetter.Text, MonthFont, p.Brush, this._monthRect, format);
 			lblWidthGetter.Font = this.Font;
+			MonthFont.Dispose();
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void PaintMonthDays()
@@ -499,6 +515,8 @@ namespace FENLEREN.Infra.UI.Controls
 					MarkAsToday(j);
 				}
 			}
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void PaintWeekDays()
@@ -563,27 +581,31 @@ namespace FENLEREN.Infra.UI.Controls
 			// Hit area for the "today" text; OnMouseDown sets Value to today when it is
 			// left-clicked.
 			this._todayRect = new RectangleF(this.Width - 210, this.Height - 20, 210, 20);
+			p.Dispose();
+			WeekDayFont.Dispose();
 		}
 
 		private void MarkAsToday(int index)
 		{
-			this.graphics = CreateGraphics();
+			Graphics graphics = CreateGraphics();
 			Pen p = new Pen(this.BackColor);
 			p.Color = Color.Red;
 			p.Width = 4;
-			this.graphics.DrawEllipse(
+			graphics.DrawEllipse(
 				p,
 				days[index].Left + days[index].Width / 2 - 35,
 				days[index].Top - 1,
 				30,
 				days[index].Height - 1);
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void SelectDay(int index)
 		{
-			this.graphics = this.CreateGraphics();
+			Graphics graphics = this.CreateGraphics();
 			Pen p = new Pen(SystemColors.Highlight);
-			this.graphics.FillEllipse(
+			graphics.FillEllipse(
 				p.Brush,
 				days[index].Left + days[index].Width / 2 - 35,
 				days[index].Top,
@@ -596,14 +618,16 @@ namespace FENLEREN.Infra.UI.Controls
 			StringFormat format = new StringFormat();
 			format.SetDigitSubstitution(3073, StringDigitSubstitute.Traditional);
 			format.Alignment = StringAlignment.Center;
-			this.graphics.DrawString(lblWidthGetter.Text, this.Font, p.Brush, x, y, format);
+			graphics.DrawString(lblWidthGetter.Text, this.Font, p.Brush, x, y, format);
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void UnSelectDay(int index)
 		{
-			this.graphics = CreateGraphics();
+			Graphics graphics = CreateGraphics();
 			Pen p = new Pen(this.BackColor);
-			this.graphics.FillEllipse(
+			graphics.FillEllipse(
 				p.Brush,
 				days[index].Left + days[index].Width / 2 - 35,
 				days[index].Top,
@@ -625,7 +649,9 @@ namespace FENLEREN.Infra.UI.Controls
 			StringFormat format = new StringFormat();
 			format.SetDigitSubstitution(3073, StringDigitSubstitute.Traditional);
 			format.Alignment = StringAlignment.Center;
-			this.graphics.DrawString(lblWidthGetter.Text, this.Font, p.Brush, x, y, format);
+			graphics.DrawString(lblWidthGetter.Text, this.Font, p.Brush, x, y, format);
+			p.Dispose();
+			graphics.Dispose();
 		}
 
 		private void udnYear_ValueChanged(object sender, EventArgs e)
@@ -925,6 +951,7 @@ namespace FENLEREN.Infra.UI.Controls
 			ps[1] = new Point(14, 12);
 			ps[2] = new Point(14, 14);
 			g.FillRectangle(b, 0, 0, 10, 10);
+			g.Dispose();
 		}
 
 		private void btnNextMonth_Click(object sender, EventArgs e)
