@@ -876,7 +876,7 @@ namespace FENLEREN.Infra.UI.Controls
                 #region " Time "
                 if (DataType.Equals(ExType.Time))
                 {
-                    if (txtBox.Text.IndexOf(":") < 0)
+                    if (txtBox.Text.IndexOf(":") < 0 && int.TryParse(txtBox.Text, out _))
                     {
                         switch (txtBox.TextLength)
                         {
@@ -935,8 +935,9 @@ namespace FENLEREN.Infra.UI.Controls
                         } // switch
                     } // if
 
-                    // Value Validation. Text still not HH:MM here ("123:4", ":30") is flagged, not parsed.
-                    bool _hhmm = txtBox.TextLength == 5 && txtBox.Text.IndexOf(":") == 2;
+                    // Value Validation. Text still not HH:MM here ("123:4", ":30", pasted letters) is
+                    // flagged, not parsed.
+                    bool _hhmm = txtBox.TextLength == 5 && txtBox.Text.IndexOf(":") == 2 && int.TryParse(txtBox.Text.Remove(2, 1), out _);
                     if (!_hhmm)
                     {
                         _ErrorProvided = true;
@@ -958,7 +959,7 @@ namespace FENLEREN.Infra.UI.Controls
                 int _DayOfCurrentMonth = 0, _CurrentMonth = 0, _CurrentYear = 0;
                 if (DataType.Equals(ExType.Date))
                 {
-                    if (txtBox.Text.IndexOf("/") < 0)
+                    if (txtBox.Text.IndexOf("/") < 0 && int.TryParse(txtBox.Text, out _))
                     {
                         switch (txtBox.TextLength)
                         {

@@ -114,6 +114,17 @@ namespace FENLEREN.Tests
 			});
 		}
 
+		[Theory]
+		[InlineData(ExType.Time, "ab:cd")]
+		[InlineData(ExType.Time, "abc")]
+		[InlineData(ExType.Date, "1402a15")]
+		public void PastedLettersInATimeOrDateGetTheErrorOnLeaving(ExType type, string pasted)
+		{
+			var t = new TextBox { DataType = type };
+			Ui.Run(Stack(t, new TextBox()), (Action)(() => { t.Focus(); Clipboard.SetText(pasted); }), "^v", "{TAB}",
+				(Action)(() => { Assert.Equal(pasted, t.Text); Assert.NotEqual("", ErrorOf(t)); t.Text = ""; }));
+		}
+
 		[Fact]
 		public void MoneyIsFormattedWithDataFormatOnLeavingAndOnSetValue()
 		{
