@@ -461,6 +461,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				StringFormat sf = new StringFormat();
 				sf.SetDigitSubstitution(3073, StringDigitSubstitute.National);
 				e.Graphics.DrawString(strCount, this.Font, blackBrush, (float)showCountLeft, 5, sf);
+				blackBrush.Dispose(); clearBrush.Dispose(); sf.Dispose();
 			}
 		}
 

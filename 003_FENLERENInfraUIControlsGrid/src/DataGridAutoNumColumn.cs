@@ -134,6 +134,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             }
             else
                 g.DrawString(dtGrid.DefaultView[RowNum][MappingName].ToString(), this.DataGridTableStyle.DataGrid.Font, foreBrush, Bounds);
+            backBrush.Dispose(); foreBrush.Dispose();
         }
 
 
@@ -158,7 +159,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
         private void PaintText(System.Drawing.Graphics g, System.Drawing.Rectangle TextBounds, string Text, System.Drawing.Brush BackBrush, System.Drawing.Brush ForeBrush, bool AlignToRight)
         {
             System.Drawing.Rectangle bounds = TextBounds;
-            // Text is drawn into this copy, taken before the margin is applied to bounds.
             System.Drawing.RectangleF layoutRectangle = bounds;
             System.Drawing.StringFormat format = new System.Drawing.StringFormat();
             format.SetDigitSubstitution(3073, System.Drawing.StringDigitSubstitute.National);
@@ -188,9 +188,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
             // The whole cell is filled first so text from an earlier paint does not show through.
             g.FillRectangle(BackBrush, bounds);
+            // The text is drawn below the vertical margin.
             bounds.Offset(0, yMargin);
             bounds.Height -= yMargin;
-            g.DrawString(Text, this.DataGridTableStyle.DataGrid.Font, ForeBrush, layoutRectangle, format);
+            g.DrawString(Text, this.DataGridTableStyle.DataGrid.Font, ForeBrush, bounds, format);
 
             format.Dispose();
         }

@@ -146,6 +146,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             // No StringFormat is passed here, so the caption sits at the top-left of the cell. The
             // brush overload centres it instead.
             g.DrawString(Text, this.DataGridTableStyle.DataGrid.Font, foreBrush, Bounds);
+            backBrush.Dispose(); foreBrush.Dispose();
         }
 
 
@@ -191,7 +192,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             if (TextBounds.Height > 0)
                 System.Windows.Forms.ControlPaint.DrawButton(g, TextBounds.X + 2, TextBounds.Y + 2, TextBounds.Width - 4, TextBounds.Height - 4, System.Windows.Forms.ButtonState.Normal);
             g.DrawString(this.Text, this.DataGridTableStyle.DataGrid.Font, foreBrush, bounds, format);
-            format.Dispose();
+            format.Dispose(); foreBrush.Dispose();
         }
 
     }

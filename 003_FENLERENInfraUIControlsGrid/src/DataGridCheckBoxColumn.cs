@@ -194,7 +194,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                     this.Checkbox.Bounds = func;
                     // A read-only column positions the editor but never shows it. Commit only
                     // writes while the editor is visible, so read-only cells are never written.
-                    if (!ReadOnly)
+                    if (!(ReadOnly || readOnly))
                         this.Checkbox.Visible = true;
 
                     // Detaching the handler while loading keeps the row's stored value from being
@@ -207,7 +207,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 {
                     this.Checkbox.Bounds = func;
 
-                    if (!ReadOnly)
+                    if (!(ReadOnly || readOnly))
                         this.Checkbox.Visible = true;
 
                     this.Checkbox.CheckedChanged -= new EventHandler(CheckBoxChanged);
@@ -224,11 +224,11 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 if (grid._cellClicked)
                     this.Checkbox.Focus();
 
-            }
-   
                 // Reset last. Setting Checked above while the editor is visible runs
-                // OnCheckedChanged, which sets this flag even though the user changed nothing.
+                // OnCheckedChanged, which sets this flag even though the user changed nothing. A
+                // repeat Edit of the shown editor keeps a pending change.
                 this.Checkbox.ValueChanged = false;
+            }
         }
 
         protected override void Abort(int rowNum)
@@ -297,6 +297,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             object val = this.GetColumnValueAtRow(source, rowNum);
             System.Drawing.Brush backBrush = new System.Drawing.SolidBrush(DataGridTableStyle.BackColor);
             g.FillRectangle(backBrush, bounds);
+            backBrush.Dispose();
             System.Windows.Forms.ButtonState s = System.Windows.Forms.ButtonState.Normal;
             // DBNull and any value other than "1" draw an unchecked box. Both states use the flat
             // style.

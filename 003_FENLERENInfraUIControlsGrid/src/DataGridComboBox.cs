@@ -97,13 +97,16 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                     }
                     break;
                 case System.Windows.Forms.Keys.F2:
-                    // F2 toggles edit mode. Entering puts the caret at the end of the text.
-                    // Leaving selects all text, closes the list and returns to DropDownList, which
-                    // does not accept typing.
+                    // F2 toggles edit mode. Entering switches to the typeable DropDown style and puts
+                    // the caret at the end of the text. Leaving selects all text, closes the list and
+                    // returns to DropDownList, which does not accept typing.
                     EditStarted = !EditStarted;
 
                     if (EditStarted)
+                    {
+                        DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDown;
                         SelectionStart = this.Text.Length;
+                    }
                     else
                     {
                         SelectAll();
@@ -128,9 +131,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                                 return base.ProcessKeyMessage(ref m);
                             break;
                         default:
-                            // Any other key switches to DropDownList, so typed text cannot be
-                            // entered until Alt+Down or F2.
-                            DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+                            // Before editing starts any other key switches to DropDownList, so typed
+                            // text cannot be entered until Alt+Down or F2.
+                            if (!EditStarted)
+                                DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
                             break;
                     }
                     break;

@@ -145,9 +145,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             }
             set
             {
+                // The asterisk is added or removed only when the value changes.
+                if (value == ComboBox.Required) return;
                 ComboBox.Required = value;
-                // The asterisk is appended on every true assignment, so setting Required to true
-                // twice gives two asterisks. Clearing it removes only one.
                 if (value)
                     HeaderText = HeaderText + "*";
                 else
@@ -219,6 +219,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             g.FillRectangle(BackBrush, bounds);
 
             g.DrawString(strText, DataGridTableStyle.DataGrid.Font, ForeBrush, bounds);
+            BackBrush.Dispose(); ForeBrush.Dispose();
 
 
 
@@ -278,14 +279,13 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
             g.FillRectangle(BackBrush, r);
 
-            // The adjusted rectangle is not the one passed to DrawString, because RectF was copied
-            // from r before the offset.
+            // The text is drawn below the vertical margin.
             r.Offset(0, yMargin);
             r.Height -= yMargin;
             g.DrawString(Text,
                          DataGridTableStyle.DataGrid.Font,
                          ForeBrush,
-                         RectF,
+                         r,
                          format);
 
             format.Dispose();
@@ -325,7 +325,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 {
 
                     this.ComboBox.Bounds = bounds;
-                    if (!(ReadOnly))
+                    if (!(ReadOnly || readOnly))
                         ComboBox.Visible = true;
                     // Selecting programmatically must not raise the grid's value-changing
                     // notification, so the handler is detached around the assignment.
@@ -337,7 +337,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 else
                 {
                     ComboBox.Bounds = bounds;
-                    if (!(ReadOnly))
+                    if (!(ReadOnly || readOnly))
                         ComboBox.Visible = true;
                     ComboBox.SelectedIndexChanged -= new EventHandler(this.ComboIndexChanged);
                     // The cell value passed in is already the display text from
@@ -346,9 +346,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                     ComboBox.SelectedIndexChanged += new EventHandler(this.ComboIndexChanged);
                 }
 
-                // The flag is reset after the editor is loaded, so Commit writes back only what
-                // the user changed afterwards.
+                // The flags are reset after the editor is loaded, so Commit writes back only what
+                // the user changed afterwards, and F2 and typed keys find the edit not yet started.
                 ComboBox.ValueChanged = false;
+                ComboBox.EditStarted = false;
                 // Focus moves into the editor only when the grid reports that the cell was
                 // clicked, so keyboard navigation does not pull focus into every cell it passes.
                 if (grid._cellClicked == true)
@@ -445,7 +446,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             // Values are compared with Equals, so the stored type must match the item value type,
             // for example an int with an int.
             object val = base.GetColumnValueAtRow(source, rowNum);
-            if (val == DBNull.Value)
+            if (val == null || val == DBNull.Value)
                 return DBNull.Value;
 
             int count = ComboBox.Items.Count;
@@ -729,6 +730,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             }
             set
             {
+                if (value == DateTimePick.Required) return;
                 DateTimePick.Required = value;
                 if (value)
                     HeaderText = HeaderText + "*";
@@ -811,13 +813,13 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 // The handler is detached while the editor is loaded, so loading a cell does not
                 // notify the grid or mark a change.
                 DateTimePick.TextChanged -= new EventHandler(this.DataTimePickerTextChanged);
-                if (value == DBNull.Value)
+                if (value == null || value == DBNull.Value)
                 {
 
                     this.DateTimePick.Bounds = bounds;
                     // For a read-only column the editor is moved but neither shown nor filled, so
                     // it keeps its previous text.
-                    if (!(ReadOnly))
+                    if (!(ReadOnly || readOnly))
                     {
                         DateTimePick.Visible = true;
                         DateTimePick.Value = "";
@@ -828,7 +830,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 else
                 {
                     DateTimePick.Bounds = bounds;
-                    if (!(ReadOnly))
+                    if (!(ReadOnly || readOnly))
                     {
                         DateTimePick.Visible = true;
                         DateTimePick.Value = value.ToString();
@@ -839,10 +841,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 DateTimePick.TextChanged += new EventHandler(this.DataTimePickerTextChanged);
                 if (grid._cellClicked)
                     DateTimePick.Focus();
+                // Cleared after loading only, so a repeat Edit of the shown editor keeps a pending
+                // change.
+                DateTimePick.ValueChanged = false;
             }
-            // This runs after loading and also on a repeat Edit of an already visible editor, so a
-            // pending change is discarded in that case.
-            DateTimePick.ValueChanged = false;
         }
 
     
@@ -953,6 +955,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             g.FillRectangle(BackBrush, bounds);
 
             g.DrawString(strText, DataGridTableStyle.DataGrid.Font, ForeBrush, bounds);
+            BackBrush.Dispose(); ForeBrush.Dispose();
         }
 
         /// <summary>
@@ -1013,7 +1016,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             g.DrawString(Text,
                          DataGridTableStyle.DataGrid.Font,
                          ForeBrush,
-                         RectF,
+                         r,
                          format);
 
             format.Dispose();

@@ -241,6 +241,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             g.FillRectangle(BackBrush, Bounds);
 
             g.DrawString(strText, DataGridTableStyle.DataGrid.Font, ForeBrush, Bounds);
+            BackBrush.Dispose(); ForeBrush.Dispose();
 
 
             
@@ -315,14 +316,13 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
             g.FillRectangle(BackBrush, r);
 
-            // DrawString uses RectF, which was copied before this offset, so the margin has no
-            // effect on where the text is drawn.
+            // The text is drawn below the vertical margin.
             r.Offset(0, yMargin);
             r.Height -= yMargin;
             g.DrawString(Text,
                          DataGridTableStyle.DataGrid.Font,
                          ForeBrush,
-                         RectF,
+                         r,
                          format);
 
             format.Dispose();

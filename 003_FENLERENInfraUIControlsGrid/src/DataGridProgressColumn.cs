@@ -158,7 +158,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			oBackGroundColor.Dispose();
 			object val = GetColumnValueAtRow(Source, RowNum);
 			// A DBNull value leaves only the background and no bar. Any other value must convert
-			// to a number, or Convert throws while painting.
+			// to a number, or Convert throws while painting; the label shows it rounded.
 			if(val==System.DBNull.Value)
 				return;
 			sColumValue = val.ToString();
@@ -187,7 +187,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
 				oTextBounds.Height -=2;
-				int i = Convert.ToInt32(sColumValue);
+				int i = Convert.ToInt32(Convert.ToDouble(sColumValue));
 				if(i>100)
 					i=100;
 				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds);
@@ -235,7 +235,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
 				oTextBounds.Height -=2;
-				int i = Convert.ToInt32(sColumValue);
+				int i = Convert.ToInt32(Convert.ToDouble(sColumValue));
 				if(i>100)
 					i=100;
 				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds);
@@ -250,7 +250,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		protected override void Paint(Graphics g, Rectangle Bounds, CurrencyManager Source, int RowNum, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
 		{
 			Rectangle oTextBounds = Bounds;
-			StringFormat oTextFormat = new StringFormat();
 			Brush oBackGroundColor = null;			
 			g.FillRectangle(BackBrush,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);			
 			string sColumValue;
@@ -281,11 +280,12 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
 				oTextBounds.Height -=2;
-				int i = Convert.ToInt32(sColumValue);
+				int i = Convert.ToInt32(Convert.ToDouble(sColumValue));
 				if(i>100)
 					i=100;
 				// Digit substitution is set only in this overload, so the percentage digits can
 				// look different depending on which Paint overload the grid calls.
+				StringFormat oTextFormat = new StringFormat();
 				oTextFormat.SetDigitSubstitution(3073,StringDigitSubstitute.National);
 				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds,oTextFormat);
 				oBackGroundColor.Dispose();

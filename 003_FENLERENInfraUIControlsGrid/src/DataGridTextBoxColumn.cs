@@ -347,10 +347,10 @@ public string DefaultValue
 			{
 				return Textbox.Required;
 			}
-			// Setting true twice adds a second "*". Setting false removes only one trailing "*",
-			// and also removes a "*" that was part of the original header.
+			// The "*" is added or removed only when the value changes.
 			set 
 			{
+				if (value == Textbox.Required) return;
 				Textbox.Required=value;
 				if(value)
 					HeaderText=HeaderText+"*";
@@ -402,9 +402,9 @@ public string DefaultValue
 				// is not reported to the grid as a user edit.
 				object obj = GetColumnValueAtRow(source,rowNum);			
 				Textbox.TextChanged   -=new EventHandler(TextChanged);
-				if( obj == System.DBNull.Value )
+				if( obj == null || obj == System.DBNull.Value )
 				{
-					if(!ReadOnly)
+					if(!ReadOnly && !readOnly)
 					{
 						Textbox.Bounds=bounds;
 						Textbox.Visible=true;
@@ -413,7 +413,7 @@ public string DefaultValue
 				}
 				else
 				{
-					if(!ReadOnly)
+					if(!ReadOnly && !readOnly)
 					{
 						Textbox.Bounds=bounds;
 						Textbox.Visible=true;
@@ -425,9 +425,16 @@ public string DefaultValue
 				// without focus.
 				if (dg._cellClicked) 
 					Textbox.Focus();
+				// Cleared after loading, so Commit writes back only changes typed after this point;
+				// a repeat Edit of the shown box keeps them.
+				Textbox.ValueChanged=false;
 			}
-			// Cleared last, so Commit writes back only changes typed after this point.
-			Textbox.ValueChanged=false;
+			// A character typed on a cell that was not being edited starts the edit with it.
+			if (instantText != null && Textbox.Visible)
+			{
+				Textbox.Text = instantText;
+				Textbox.SelectionStart = instantText.Length;
+			}
 		}//Edit()
 
 		protected override void Abort(int rowNum)
@@ -489,12 +496,12 @@ public string DefaultValue
 			else
 				Text = val.ToString();
 			
-			// Brushes are created for each cell and not disposed. The alignToRight argument is
-			// ignored here.
+			// The alignToRight argument is ignored here.
 			Brush backBrush=new SolidBrush(base.DataGridTableStyle.BackColor);
 			Brush foreBrush =new SolidBrush(base.DataGridTableStyle.ForeColor);
 			g.FillRectangle(backBrush, bounds);						              
 			g.DrawString(Text, base.DataGridTableStyle.DataGrid.Font,foreBrush,bounds);
+			backBrush.Dispose(); foreBrush.Dispose();
 
 		}//Paint()
 
@@ -540,11 +547,10 @@ public string DefaultValue
 				}
 			}
 			g.FillRectangle(BackBrush, rect);
-			// The margin shifts rect, but the text is drawn with bounds, which was copied earlier,
-			// so the offset does not move the text.
+			// The text is drawn below the vertical margin.
 			rect.Offset(0, yMargin);
 			rect.Height -= yMargin;
-			g.DrawString(Text, base.DataGridTableStyle.DataGrid.Font, ForeBrush, bounds, format);
+			g.DrawString(Text, base.DataGridTableStyle.DataGrid.Font, ForeBrush, rect, format);
 			format.Dispose();
 		}//PaintText()
 

@@ -217,6 +217,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			g.FillRectangle(backBrush, Bounds);
 			// Draws the fixed Text, not the cell value, so every row shows the same link text.
 			g.DrawString(Text , this.DataGridTableStyle.DataGrid.Font , ForeBrush , Bounds);
+			backBrush.Dispose(); ForeBrush.Dispose();
 		}
 		
 		/// <SUMMARY>
@@ -278,8 +279,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			}
 
 			g.FillRectangle(BackBrush, r);
-			// The offset is applied to r, but the text is drawn into rectF, which was copied
-			// before, so the margin only affects the local rectangle and not where the text lands.
+			// The text is drawn below the vertical margin.
 			r.Offset(0, yMargin);
 			r.Height -= yMargin;
 			Brush HighlightedForeBrush;
@@ -293,8 +293,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			// the grid font's bold or italic styles are not carried over.
 			Font f = new Font(DataGridTableStyle.DataGrid.Font.Name, 
 				DataGridTableStyle.DataGrid.Font.Size , FontStyle.Underline);
-			g.DrawString(Text, f, HighlightedForeBrush, rectF, Format);
-			Format.Dispose();
+			g.DrawString(Text, f, HighlightedForeBrush, r, Format);
+			Format.Dispose(); f.Dispose(); HighlightedForeBrush.Dispose();
 		}
 	}
 	#endregion DataGridLinkLabelColumn
@@ -612,11 +612,11 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		{
 			set 
 			{
+				// The "*" is added or removed only when the value changes.
+				if (value == this.LookupCombo.Required) return;
 				this.LookupCombo.Required = value;
 				if (value)
 				{
-					// Each true assignment appends another "*"; only one trailing "*" is removed
-					// when set to false.
 					this.HeaderText = this.HeaderText + "*";
 				}
 				else if (this.HeaderText.EndsWith("*"))
@@ -751,7 +751,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				{
 					// Read-only columns fill the picker but never show it, so Commit's Visible
 					// check then writes nothing.
-					if (!ReadOnly)
+					if (!(ReadOnly || readOnly))
 						LookupCombo.Visible = true;
 					LookupCombo.Value = System.DBNull.Value;
 					if (!SelfSupport)
@@ -766,7 +766,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
 				else
 				{
-					if (!ReadOnly)
+					if (!(ReadOnly || readOnly))
 						LookupCombo.Visible = true;
 					LookupCombo.Value = value;
 					if (!SelfSupport)
@@ -936,8 +936,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			{
 				// On first paint of a row with an empty companion code column, the picker resolves
 				// code and title from the value and caches them in the row, so later paints skip
-				// the lookup. Painting therefore writes to the table and moves the picker's value.
-				if (dtGrid.DefaultView[rowNum][this.MappingName+"Code"]==System.DBNull.Value)
+				// the lookup. Painting therefore writes to the table and moves the picker's value, so
+				// it waits while the picker is shown for editing a cell.
+				if (dtGrid.DefaultView[rowNum][this.MappingName+"Code"]==System.DBNull.Value && !LookupCombo.Visible)
 				{
 					LookupCombo.Value = value;
 					dtGrid.DefaultView[rowNum][this.MappingName+"Code"]= LookupCombo.CodeValue;
@@ -966,6 +967,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			Brush foreBrush		= new SolidBrush(this.DataGridTableStyle.ForeColor);
 			g.FillRectangle(backBrush, bounds);
 			g.DrawString(display, this.DataGridTableStyle.DataGrid.Font, foreBrush, bounds);
+			backBrush.Dispose(); foreBrush.Dispose();
 
 		}
 		/// <SUMMARY>
@@ -1008,7 +1010,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			}
 			else if (SelfSupport)
 			{
-				if (dtGrid.DefaultView[rowNum][this.MappingName+"Code"]==System.DBNull.Value)
+				if (dtGrid.DefaultView[rowNum][this.MappingName+"Code"]==System.DBNull.Value && !LookupCombo.Visible)
 				{
 					LookupCombo.Value = value;
 					dtGrid.DefaultView[rowNum][this.MappingName+"Code"]= LookupCombo.CodeValue;
@@ -1075,12 +1077,11 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				}
 			}
 			g.FillRectangle(BackBrush, r);
-			// The margin shifts only r, which is filled before the shift; text goes into rectF,
-			// taken from the unshifted bounds.
+			// The margin shifts r after it is filled, so the text is drawn below it.
 			r.Offset(0, yMargin);
 			r.Height -= yMargin;
 			
-			g.DrawString(Text, this.DataGridTableStyle.DataGrid.Font, ForeBrush, rectF, Format);
+			g.DrawString(Text, this.DataGridTableStyle.DataGrid.Font, ForeBrush, r, Format);
 			Format.Dispose();
 		}	
 	}
@@ -1252,7 +1253,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					g.DrawImage(bmp , new Rectangle(Bounds.X , Bounds.Y , Bounds.Width , Bounds.Height) , 0 , 0 , bmp.Width , bmp.Height , GraphicsUnit.Pixel);
 				else
 					g.DrawImage(bmp , Bounds.X + ((Bounds.Width  - bmp.Width) >> 1 ) , Bounds.Y , bmp.Width , bmp.Height);
+				bmp.Dispose();
 			}
+			backBrush.Dispose();
 		}
 
 		/// <SUMMARY>
@@ -1278,7 +1281,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					g.DrawImage(bmp , new Rectangle(Bounds.X , Bounds.Y , Bounds.Width , Bounds.Height) , 0 , 0 , bmp.Width , bmp.Height , GraphicsUnit.Pixel);
 				else
 					g.DrawImage(bmp , Bounds.X + ((Bounds.Width  - bmp.Width) >> 1 ) , Bounds.Y , bmp.Width , bmp.Height);
+				bmp.Dispose();
 			}
+			backBrush.Dispose();
 		}
 		/// <SUMMARY>
 		/// Paint cell content
@@ -1306,6 +1311,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					g.DrawImage(bmp , new Rectangle(Bounds.X , Bounds.Y , Bounds.Width , Bounds.Height) , 0 , 0 , bmp.Width , bmp.Height , GraphicsUnit.Pixel);
 				else
 					g.DrawImage(bmp , Bounds.X + ((Bounds.Width  - bmp.Width) >> 1 ) , Bounds.Y , bmp.Width , bmp.Height);
+				bmp.Dispose();
 			}
 
 		}
@@ -1336,7 +1342,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 					// decoder reads only what its own format needs from the front.
 					Buffer.BlockCopy(Data, 78, tempData, 0, Data.Length-78);
 					// The stream is not disposed because a Bitmap built from a stream needs that
-					// stream to stay open for the bitmap's lifetime.
+					// stream to stay open for the bitmap's lifetime; Paint disposes the bitmap after
+					// drawing it, and the stream, plain memory, goes with it.
 					ms = new MemoryStream(tempData);
 					return new Bitmap(ms);
 				}

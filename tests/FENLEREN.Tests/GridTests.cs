@@ -35,6 +35,8 @@ namespace FENLEREN.Tests
 
 	public class GridOrdersTable : DataTableBase { }
 
+	public class GridItem { public string S { get; set; } public string K { get; set; } public string D { get; set; } }
+
 	/// <summary>Gives ID 101, 102, … to new rows of its table type.</summary>
 	public class GridCountingSequence : ISequence
 	{
@@ -81,7 +83,7 @@ namespace FENLEREN.Tests
 
 		DataGrid Open(DataTable table, object relation, params DataGridColumnStyle[] columns)
 		{
-			grid = new DataGrid { Dock = DockStyle.Fill };
+			grid = grid ?? new DataGrid { Dock = DockStyle.Fill };
 			form.Controls.Add(grid);
 			DataGridTableStyle style = new DataGridTableStyle { MappingName = table.TableName };
 			foreach (DataGridColumnStyle c in columns)
@@ -149,6 +151,13 @@ namespace FENLEREN.Tests
 		{
 			foreach (char ch in text)
 				Key((Keys)char.ToUpper(ch), ch);
+		}
+
+		/// <summary>The mouse wheel turned over the grid: notches down (negative: up).</summary>
+		void Wheel(int notches)
+		{
+			Send(grid, 0x20A, (-120 * notches) << 16, 0);
+			Application.DoEvents();
 		}
 
 		static void Click(Control c, Point p)
@@ -403,6 +412,34 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void CellsOfAListItemWithoutValuesEdit()
+		{
+			List<GridItem> items = new List<GridItem> { new GridItem { S = "a", K = "1", D = "1402/03/01" }, new GridItem() };
+			DataGridComboBoxColumn k = Column("K", new DataGridComboBoxColumn("Text", "Value"));
+			k.Items.Add("one", "1");
+			k.Items.Add("two", "2");
+			grid = new DataGrid { Dock = DockStyle.Fill };
+			form.Controls.Add(grid);
+			DataGridTableStyle style = new DataGridTableStyle { MappingName = items.GetType().Name };
+			style.GridColumnStyles.AddRange(new DataGridColumnStyle[] { Column("S", new TextColumn()), k, Column("D", new DataGridDateTimePickerColumn()) });
+			grid.TableStyles.Add(style);
+			grid.DataSource = items;
+			form.Show();
+			grid.Focus();
+			Application.DoEvents();
+
+			Key(Keys.Down);
+			Type("b");
+			Key(Keys.Enter);
+			Type("t");
+			Key(Keys.Enter);
+			Key(Keys.Space, ' ');
+			Key(Keys.Up);
+			string today = FENLEREN.Infra.Common.Utils.DateHelper.ToShortDateString(DateTime.Today);
+			Assert.Equal("b|2|" + today, string.Join("|", items[1].S, items[1].K, items[1].D));
+		}
+
+		[Fact]
 		public void ComboCellTakesTheItemPickedInItsOpenList()
 		{
 			DataGridComboBoxColumn k = Column("K", new DataGridComboBoxColumn("Text", "Value"));
@@ -422,9 +459,77 @@ namespace FENLEREN.Tests
 		}
 
 		[Fact]
+		public void ComboCellTakesTextTypedAfterAltDownOrF2()
+		{
+			DataGridComboBoxColumn[] combos = { Column("K", new DataGridComboBoxColumn("Text", "Value")), Column("L", new DataGridComboBoxColumn("Text", "Value")) };
+			foreach (DataGridComboBoxColumn c in combos)
+			{
+				c.Items.Add("one", "1");
+				c.Items.Add("two", "2");
+				c.Items.Add("tone", "3");
+			}
+			Open(Table("T", "S,K,L", new object[] { "s", "1", "1" }), Column("S", new TextColumn()), combos[0], combos[1]);
+
+			ClickCell(0, 1);
+			Key(Keys.Alt | Keys.Down);	// the list opens
+			Key(Keys.Alt | Keys.Down);	// and closes, the caret before "one"
+			Type("t");
+			ClickCell(0, 2);
+			Key(Keys.F2);	// the caret after "one"
+			for (int i = 0; i < 3; i++) Key(Keys.Back, '\b');
+			Type("tone");
+			ClickCell(0, 0);
+			Assert.Equal("3|3", Shown.Rows[0]["K"] + "|" + Shown.Rows[0]["L"]);
+		}
+
+		[Fact]
+		public void GridMadeReadOnlyBeforeItsStylesShowsNoEditor()
+		{
+			DataGridComboBoxColumn k = Column("K", new DataGridComboBoxColumn("Text", "Value"));
+			k.Items.Add("one", "1");
+			grid = new DataGrid { Dock = DockStyle.Fill, ReadOnly = true };	// as a designer sets it, before the table styles
+			Open(Table("T", "S,C,K,D,U", new object[] { "s", "0", "1", "1402/03/01", null }), Column("S", new TextColumn()), Column("C", new DataGridCheckBoxColumn()),
+				k, Column("D", new DataGridDateTimePickerColumn()),
+				Column("U", new DataGridLookupColumn(new GridUsers(null), "name", "firstname", "id", new ColumnDescriptorCollection()) { SelfSupport = true }));
+			for (int col = 0; col < 5; col++)
+			{
+				ClickCell(0, col);
+				foreach (Control c in grid.Controls)
+					Assert.False(c.Visible && !(c is System.Windows.Forms.Label), col + ": " + c.GetType().Name);
+			}
+		}
+
+		[Fact]
+		public void CellsKeepTheirEditWhileTheGridScrolls()
+		{
+			DataTable users = new GridUsers(null).GetAll();
+			object admin = users.Select("name = 'admin'")[0]["id"], blocked = users.Select("name = 'blocked'")[0]["id"];
+			DataTable t = Table("T", "S,C,D");
+			t.Columns.Add("U", admin.GetType());
+			for (int i = 0; i < 20; i++)
+				t.Rows.Add("s" + i, "0", "1402/03/01", i == 4 ? admin : blocked);
+			t.AcceptChanges();
+			Open(t, Column("S", new TextColumn()), Column("C", new DataGridCheckBoxColumn()), Column("D", new DataGridDateTimePickerColumn()),
+				Column("U", new DataGridLookupColumn(new GridUsers(null), "name", "firstname", "id", new ColumnDescriptorCollection()) { SelfSupport = true }));
+
+			for (int col = 3; col >= 0; col--)	// the lookup first, while the rows below are not painted yet
+			{
+				ClickCell(4, col);
+				if (col == 0) { Key(Keys.End); Type("x"); }
+				if (col == 1 || col == 2) Key(Keys.Space, ' ');
+				Wheel(1);	// down, where rows not painted yet come into view, and back
+				Wheel(-1);
+				ClickCell(5, col);
+			}
+			string today = FENLEREN.Infra.Common.Utils.DateHelper.ToShortDateString(DateTime.Today);
+			DataRow r = Shown.Rows[4];
+			Assert.Equal("s4x|1|" + today + "|" + admin + "|admin", string.Join("|", r["S"], r["C"], r["D"], r["U"], r["UCode"]));
+		}
+
+		[Fact]
 		public void DisplayColumnsShowRowNumbersButtonsLinksProgressAndPictures()
 		{
-			DataTable t = Table("T", "P,I", new object[] { "25", null }, new object[] { "75", null }, new object[] { null, null });
+			DataTable t = Table("T", "P,I", new object[] { "25", null }, new object[] { "75.5", null }, new object[] { null, null });
 			t.Columns.Remove("I");
 			t.Columns.Add("I", typeof(byte[]));
 			t.Rows[0]["I"] = OleImage(Color.Blue);
