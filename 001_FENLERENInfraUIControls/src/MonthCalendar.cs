@@ -219,7 +219,7 @@ namespace FENLEREN.Infra.UI.Controls
 			ps[0] = new Point(12, 13);
 			ps[1] = new Point(14, 12);
 			ps[2] = new Point(14, 14);
-			g.FillRectangle(b, 0, 0, 10, 10);
+			g.FillPolygon(b, ps);
 			g.Dispose();
 			base.OnPaint(e);
 		}
@@ -950,7 +950,7 @@ namespace FENLEREN.Infra.UI.Controls
 			ps[0] = new Point(12, 13);
 			ps[1] = new Point(14, 12);
 			ps[2] = new Point(14, 14);
-			g.FillRectangle(b, 0, 0, 10, 10);
+			g.FillPolygon(b, ps);
 			g.Dispose();
 		}
 
