@@ -640,7 +640,7 @@ namespace FENLEREN.Infra.UI.Controls
                 {
                     // Only the first matching row is used; if the code is not unique, the result
                     // depends on the row order returned by the data source.
-                    DataRow row = (DataRow)dt.Rows[0];
+                    DataRow row = dt.Rows[0];
                     TextValue = row[_textMember].ToString();
                     CodeValue = row[_codeMember].ToString();
                     // The backing field is written directly so populateValue does not repeat the
@@ -696,7 +696,7 @@ namespace FENLEREN.Infra.UI.Controls
 
                 if (dt.Rows.Count > 0)
                 {
-                    DataRow row = (DataRow)dt.Rows[0];
+                    DataRow row = dt.Rows[0];
                     TextValue = row[_textMember].ToString();
                     CodeValue = row[_codeMember].ToString();
                     foreach (ColumnDescriptor c in _columns)
@@ -742,7 +742,7 @@ namespace FENLEREN.Infra.UI.Controls
 				buttonLov.Visible = true;
 				txtText.Width = _textWidth;
 				this.Width = (_textWidth + _codeWidth) ;
-				txtCode.Location = new System.Drawing.Point((int)_textWidth,0);
+				txtCode.Location = new System.Drawing.Point(_textWidth,0);
 				txtText.Location = new System.Drawing.Point(0,0);
 				buttonLov.Location = new System.Drawing.Point(2,2);
 			}
@@ -751,7 +751,7 @@ namespace FENLEREN.Infra.UI.Controls
 				txtCode.Visible = false;
 				buttonLov.Visible = true;
 				txtText.Width = _textWidth;
-				this.Width = (int)(_textWidth);
+				this.Width = _textWidth;
 				txtText.Location = new System.Drawing.Point(0,0);
 				buttonLov.Location = new System.Drawing.Point(2,2);
 			}
@@ -763,7 +763,7 @@ namespace FENLEREN.Infra.UI.Controls
 				txtCode.Width = _codeWidth;
 				this.Width = (_textWidth + _codeWidth);
 				txtText.Location = new System.Drawing.Point(0,0);
-				txtCode.Location = new System.Drawing.Point((int)_textWidth,0);
+				txtCode.Location = new System.Drawing.Point(_textWidth,0);
 
 			}
 
@@ -779,7 +779,7 @@ namespace FENLEREN.Infra.UI.Controls
 				buttonLov.Visible = true;
 				txtCode.Width = _codeWidth;
 				this.Width = (_textWidth + _codeWidth) ;
-				txtCode.Location = new System.Drawing.Point((int)_textWidth,0);
+				txtCode.Location = new System.Drawing.Point(_textWidth,0);
 				txtText.Location = new System.Drawing.Point(0,0);
 				buttonLov.Location = new System.Drawing.Point(2,2);
 
@@ -791,7 +791,7 @@ namespace FENLEREN.Infra.UI.Controls
 				txtCode.Width = _codeWidth;
 				this.Width = (_textWidth + _codeWidth);
 				txtText.Location = new System.Drawing.Point(0,0);
-				txtCode.Location = new System.Drawing.Point((int)_textWidth,0);
+				txtCode.Location = new System.Drawing.Point(_textWidth,0);
 			}
 			else if (_lovStyle == LovStyle.CodeButton)
 			{
@@ -819,7 +819,7 @@ namespace FENLEREN.Infra.UI.Controls
 				buttonLov.Location = new System.Drawing.Point(2,2);
 				// Point(int) packs both coordinates into one value: the low 16 bits become X and
 				// the high bits Y, so for a text width under 65536 this gives Y 0.
-				txtCode.Location = new System.Drawing.Point((int)_textWidth);
+				txtCode.Location = new System.Drawing.Point(_textWidth);
 			}
 			else if (_lovStyle == LovStyle.TextButton)
 			{
@@ -827,7 +827,7 @@ namespace FENLEREN.Infra.UI.Controls
 				buttonLov.Visible = true;
 				txtText.Visible = true;
 				txtText.Width = _textWidth;
-				this.Width = (int)(_textWidth);
+				this.Width = _textWidth;
 				txtText.Location = new System.Drawing.Point(0,0);
 				buttonLov.Location = new System.Drawing.Point(2,2);
 			}
@@ -839,7 +839,7 @@ namespace FENLEREN.Infra.UI.Controls
 				txtText.Width = _textWidth;
 				this.Width = (_textWidth + _codeWidth);
 				txtText.Location = new System.Drawing.Point(0,0);
-				txtCode.Location = new System.Drawing.Point((int)_textWidth,0);
+				txtCode.Location = new System.Drawing.Point(_textWidth,0);
 				
 			}
 			else if (_lovStyle == LovStyle.CodeButton)
