@@ -947,9 +947,9 @@ namespace FENLEREN.Infra.UI.Controls
             // Screen bounds are those of the monitor showing the parent, but the coordinates are
             // screen-absolute, so on a second monitor these comparisons use that monitor's size
             // only.
-            Rectangle frmLocat = Screen.GetBounds(this.Parent);
-			int H = frmLocat.Height ;
-			int W = frmLocat.Width ;
+            Rectangle screenBounds = Screen.GetBounds(this.Parent);
+			int H = screenBounds.Height ;
+			int W = screenBounds.Width ;
 
 			// Location is relative to the parent, so it is converted with the parent's
 			// PointToScreen.
