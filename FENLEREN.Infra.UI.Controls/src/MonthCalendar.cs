@@ -269,21 +269,21 @@ namespace FENLEREN.Infra.UI.Controls
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				int hitDayIndex2 = GetDayIndex(e.X, e.Y);
+				int hitDayIndex = GetDayIndex(e.X, e.Y);
 				Pen p = new Pen(Color.BlueViolet);
 				p.DashStyle = DashStyle.Dash;
 				this.graphics = this.CreateGraphics();
-				if (hitDayIndex2 > -1)
+				if (hitDayIndex > -1)
 				{
 					this.graphics.DrawRectangle(
 						p,
-						days[hitDayIndex2].Left + days[hitDayIndex2].Width / 2 - 35,
-						days[hitDayIndex2].Top,
+						days[hitDayIndex].Left + days[hitDayIndex].Width / 2 - 35,
+						days[hitDayIndex].Top,
 						30,
-						days[hitDayIndex2].Height);
+						days[hitDayIndex].Height);
 					// Erases the previous dashed mark by redrawing it in the back color once the
 					// drag enters another cell.
-					if (_HitDay != hitDayIndex2 && _HitDay > -1)
+					if (_HitDay != hitDayIndex && _HitDay > -1)
 					{
 						p.Color = this.BackColor;
 						graphics.DrawRectangle(
@@ -293,7 +293,7 @@ namespace FENLEREN.Infra.UI.Controls
 							30,
 							days[_HitDay].Height);
 					}
-					_HitDay = hitDayIndex2;
+					_HitDay = hitDayIndex;
 				}
 				p.Dispose();
 				this.graphics.Dispose();
@@ -557,7 +557,7 @@ namespace FENLEREN.Infra.UI.Controls
 						+ (k - 1) * WeekDayFont.Height + (k * 3) - 1;
 					this.days[i].Height = lblWidthGetter.Height + 1;
 					this.days[i].Width = lblWidthGetter.Width + 1;
-					this.days[i].WeekDay = (byte)j;
+					this.days[i].WeekDay = j;
 				}
 				weekDayLeft += lblWidthGetter.Width;
 			}
