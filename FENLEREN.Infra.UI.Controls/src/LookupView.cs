@@ -707,8 +707,7 @@ namespace FENLEREN.Infra.UI.Controls
 			int columnsCount = TableStyles[0].GridColumnStyles.Count;
 			if (columnsCount == 0)
 				return;
-			// Despite the name, this is the width of the last column.
-			int firstVisibleColumnWidth = TableStyles[0].GridColumnStyles[columnsCount-1].Width;
+			int lastColumnWidth = TableStyles[0].GridColumnStyles[columnsCount-1].Width;
 			int gridWidth;
 			gridWidth = ClientSize.Width;
 			// Four pixels are reserved for borders, plus the scroll bar width when it is visible.
@@ -719,7 +718,7 @@ namespace FENLEREN.Infra.UI.Controls
 			int columnsWidth = TableStyles[0].RowHeaderWidth;
 			for (i=0;i<columnsCount-1;++i)
 				columnsWidth += TableStyles[0].GridColumnStyles[i].Width;
-			int fittedWidth = columnsWidth + firstVisibleColumnWidth;
+			int fittedWidth = columnsWidth + lastColumnWidth;
 			int iterations = 1;
 			// Zero-width (hidden) columns at the end are skipped so the last visible column is the
 			// one widened.
