@@ -508,10 +508,6 @@ namespace FENLEREN.Infra.UI.Controls
             // ColumnCollection entry, in the same order, so the indexes match.
             string columnName = _columnCollection[cmbSearch.SelectedIndex].ColumnName;
             _searchOperator = _columnCollection[cmbSearch.SelectedIndex].SearchOperator;
-			// _strFilter is built but never applied; only the operator branches below set the
-			// RowFilter.
-			string _strFilter = columnName + " like '%" + txtSearch.Text.Trim() + "%' AND (" + _criteria + ")";
-
 			// Single quotes are doubled so that input such as O'Brien stays a valid RowFilter
 			// string literal; in a like pattern *, %, [ and ] are bracketed to match themselves.
 			string likeText = System.Text.RegularExpressions.Regex.Replace(txtSearch.Text.Trim().Replace("'", "''"), @"[\[\]*%]", "[$0]");
@@ -654,8 +650,6 @@ namespace FENLEREN.Infra.UI.Controls
 			// click.
 			_headerClick = false;
 			_besideRowClick = false;
-			System.Windows.Forms.DataGrid.HitTestInfo hittest =
-				lookupdataGrid.HitTest(new System.Drawing.Point(e.X,e.Y));
 			int rowIndex = lookupdataGrid.HitTest(new System.Drawing.Point(e.X,e.Y)).Row;
 			int colIndex = lookupdataGrid.HitTest(new System.Drawing.Point(e.X,e.Y)).Column;
 			if (rowIndex == -1)
