@@ -431,33 +431,33 @@ namespace FENLEREN.Infra.UI.Controls
 
 		private void PopulateData()
 		{
-			FENLEREN.Data.DataTableBase _dataTable;
+			FENLEREN.Data.DataTableBase dataTable;
 			// A Service takes priority; Query is used only when Service is null and must then be
 			// set, or Copy fails.
 			if (_service != null)
 			{
                 
 				if (_criteria != null)
-					_dataTable = _service.GetByCriteria(_criteria);
+					dataTable = _service.GetByCriteria(_criteria);
 				else
-					_dataTable = _service.GetAll();
+					dataTable = _service.GetAll();
 			}
 			else
 			{
-				FENLEREN.Data.Query _curQuery = _query.Copy();
+				FENLEREN.Data.Query curQuery = _query.Copy();
 				// The copy keeps the caller's Query unchanged while this lookup's Criteria is
 				// combined with it.
-				_curQuery.Criteria = FENLEREN.Data.Criteria.AndCriteria(_criteria,_curQuery.Criteria);
-				FENLEREN.Infra.Tiers.QueryBFL _queryBFL = new FENLEREN.Infra.Tiers.QueryBFL();
-				_dataTable = _queryBFL.ExecuteDataTable(_curQuery);
+				curQuery.Criteria = FENLEREN.Data.Criteria.AndCriteria(_criteria,curQuery.Criteria);
+				FENLEREN.Infra.Tiers.QueryBFL queryBFL = new FENLEREN.Infra.Tiers.QueryBFL();
+				dataTable = queryBFL.ExecuteDataTable(curQuery);
 			}
 			// The grid applies a table style only when its MappingName matches the bound table's
 			// name, so it is updated to the fetched table's name before binding.
-			lookupdataGrid.TableStyles[0].MappingName = _dataTable.TableName;
-			lookupdataGrid.DataSource = _dataTable;
+			lookupdataGrid.TableStyles[0].MappingName = dataTable.TableName;
+			lookupdataGrid.DataSource = dataTable;
 			// Searches filter this view, so the grid is later rebound to the view rather than the
 			// table.
-			_dataView = _dataTable.DefaultView;
+			_dataView = dataTable.DefaultView;
             
         }
 
