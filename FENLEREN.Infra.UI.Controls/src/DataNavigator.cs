@@ -520,7 +520,7 @@ namespace FENLEREN.Infra.UI.Controls
 		{
 			// Center the holder horizontally. For example, a 172-wide panel and a 108-wide holder
 			// give Left 32.
-			this.panHolder.Location = new Point(System.Convert.ToInt32((this.panPosition.Width - this.panHolder.Width)/2), this.panHolder.Top);
+			this.panHolder.Location = new Point((this.panPosition.Width - this.panHolder.Width)/2, this.panHolder.Top);
 
 			// Below 101 pixels the number box is always hidden. Otherwise ShowRandomAccess
 			// decides.

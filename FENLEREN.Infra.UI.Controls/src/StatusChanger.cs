@@ -222,7 +222,7 @@ namespace FENLEREN.Infra.UI.Controls
             // discarded. If the default key has no entry, the button text stays unchanged.
             if (ctMenu.Commands.Count > 0)
             {
-                selectedValue = _DefaultValue.ToString();
+                selectedValue = _DefaultValue;
                 UpdateUI();
             }
         }
@@ -314,7 +314,7 @@ namespace FENLEREN.Infra.UI.Controls
         {
            // Resets to the default key; if that key is missing from the menu, the selection stays
            // as it is.
-           SelectedValue = _DefaultValue.ToString();
+           SelectedValue = _DefaultValue;
         }
 
         void IControl.SetValue(object value)
