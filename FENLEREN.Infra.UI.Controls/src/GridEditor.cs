@@ -246,40 +246,40 @@ namespace FENLEREN.Infra.UI.Controls
 
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
-			ButtonClickEventArgs v = new ButtonClickEventArgs(btnOk);
-			OnBeforeButtonClick(v);
+			ButtonClickEventArgs args = new ButtonClickEventArgs(btnOk);
+			OnBeforeButtonClick(args);
 			// AfterButtonClick is raised even when the action was cancelled, so after handlers
 			// should read Cancel.
-			if(v.Cancel == false)
+			if(args.Cancel == false)
 			{
 				if(_bindingManager != null)
 					_bindingManager.SaveChanges();
 			}
-			OnAfterButtonClick(v);
+			OnAfterButtonClick(args);
 		}
 		
 		private void btnCancel_Click(object sender, System.EventArgs e)
 		{
-			ButtonClickEventArgs v = new ButtonClickEventArgs(btnCancel);
-			OnBeforeButtonClick(v);
-			if(v.Cancel == false)
+			ButtonClickEventArgs args = new ButtonClickEventArgs(btnCancel);
+			OnBeforeButtonClick(args);
+			if(args.Cancel == false)
 			{
 				if(_bindingManager != null)
 					_bindingManager.RejectChanges();
 			}
-			OnAfterButtonClick(v);
+			OnAfterButtonClick(args);
 		}
 
 		private void btnEdit_Click(object sender, System.EventArgs e)
 		{
-			ButtonClickEventArgs v = new ButtonClickEventArgs(btnEdit);
-			OnBeforeButtonClick(v);
-			if(v.Cancel == false)
+			ButtonClickEventArgs args = new ButtonClickEventArgs(btnEdit);
+			OnBeforeButtonClick(args);
+			if(args.Cancel == false)
 			{
 				if(_bindingManager != null)
 					_bindingManager.Edit();
 			}
-			OnAfterButtonClick(v);
+			OnAfterButtonClick(args);
 		}
 
         private void GridEditor_Resize(object sender, EventArgs e)
