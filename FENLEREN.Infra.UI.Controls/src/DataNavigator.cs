@@ -536,7 +536,7 @@ namespace FENLEREN.Infra.UI.Controls
 			// Enter jumps to the typed row. Empty or non-numeric text becomes 0, which is ignored.
 			// The number is passed as typed, using the one-based numbering the box shows. Nothing
 			// moves when BOF and EOF are both true.
-			if (e.KeyChar == (char)13)
+			if (e.KeyChar == (char)Keys.Enter)
 			{
 				int newPos;
 

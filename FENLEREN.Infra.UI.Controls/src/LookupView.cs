@@ -535,7 +535,7 @@ namespace FENLEREN.Infra.UI.Controls
 				PopulateSelectedData();
 				e.Handled = true;
 			}
-			else if (e.KeyChar == System.Convert.ToChar(27))
+			else if (e.KeyChar == (char)Keys.Escape)
 				buttReject.PerformClick();
 		}
 
