@@ -340,10 +340,10 @@ namespace FENLEREN.Security.Common
             string userName = "";
             try
             {
-                userName = System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToString();
-                string[] temp = userName.Split('\\');
-                if (temp.Length > 0)
-                    userName = temp[temp.Length - 1];
+                userName = System.Security.Principal.WindowsIdentity.GetCurrent().Name;
+                string[] nameParts = userName.Split('\\');
+                if (nameParts.Length > 0)
+                    userName = nameParts[nameParts.Length - 1];
             }
             catch
             {
