@@ -937,10 +937,9 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 						this.SetNextFocusedItem();
 						return true;
 
-					// Tab is LButton|Back, so this value is Shift+Tab. The next value, with
-					// MButton added, is Shift+Enter. Both move backward.
-					case Keys.LButton | Keys.Back | Keys.Shift:
-					case Keys.LButton | Keys.MButton | Keys.Back | Keys.Shift:
+					// Shift+Tab and Shift+Enter move backward.
+					case Keys.Shift | Keys.Tab:
+					case Keys.Shift | Keys.Enter:
 						this.SetPrevFocusedItem();
 						return true;
 
