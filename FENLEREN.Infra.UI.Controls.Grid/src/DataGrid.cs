@@ -473,27 +473,27 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				return;
 			}
 			
-			int x=this.CurrentCell.RowNumber;
-			int y=this.CurrentCell.ColumnNumber+1;
+			int row=this.CurrentCell.RowNumber;
+			int col=this.CurrentCell.ColumnNumber+1;
 			// The search runs through the rest of the current row, then wraps to column 0 of the
 			// next row. It stops if a whole row scanned from column 0 has no editable column.
 			while(true)
 			{
-				for(int i=y;i<this.TableStyles[0].GridColumnStyles.Count;i++)
+				for(int i=col;i<this.TableStyles[0].GridColumnStyles.Count;i++)
 				{
 					if (!this.TableStyles[0].GridColumnStyles[i].ReadOnly)
 					{
 						// Marks the move as the grid's own, so the cell change is treated like a
 						// click.
 						this._cellClicked = true;
-						this.CurrentCell = new DataGridCell(x, i);
+						this.CurrentCell = new DataGridCell(row, i);
 						return;
 					}
 				}
-				if (y!=0)
+				if (col!=0)
 				{
-					y=0;
-					x+=1;
+					col=0;
+					row+=1;
 				}
 				else
 					return;
@@ -508,25 +508,25 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				return;
 			}
 			
-			int x=this.CurrentCell.RowNumber;
-			int y=this.CurrentCell.ColumnNumber-1;
+			int row=this.CurrentCell.RowNumber;
+			int col=this.CurrentCell.ColumnNumber-1;
 			while(true)
 			{
-				for(int i=y;i>=0;i--)
+				for(int i=col;i>=0;i--)
 				{
 					if (!this.TableStyles[0].GridColumnStyles[i].ReadOnly)
 					{
 						this._cellClicked = true;
-						this.CurrentCell = new DataGridCell(x, i);
+						this.CurrentCell = new DataGridCell(row, i);
 						return;
 					}
 				}
 				// The backward search wraps to the last column of the previous row. It stops after
 				// a full row with nothing editable.
-				if (y!=this.TableStyles[0].GridColumnStyles.Count-1)
+				if (col!=this.TableStyles[0].GridColumnStyles.Count-1)
 				{
-					y=this.TableStyles[0].GridColumnStyles.Count-1;
-					x-=1;
+					col=this.TableStyles[0].GridColumnStyles.Count-1;
+					row-=1;
 				}
 				else
 					return;
