@@ -460,7 +460,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				e.Graphics.FillRectangle(clearBrush, showCountLeft, 5, sizeCount.ToSize().Width, sizeCount.ToSize().Height);
 				StringFormat sf = new StringFormat();
 				sf.SetDigitSubstitution(3073, StringDigitSubstitute.National);
-				e.Graphics.DrawString(strCount, this.Font, blackBrush, (float)showCountLeft, 5, sf);
+				e.Graphics.DrawString(strCount, this.Font, blackBrush, showCountLeft, 5, sf);
 				blackBrush.Dispose(); clearBrush.Dispose(); sf.Dispose();
 			}
 		}
@@ -1061,7 +1061,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			public DataTable GetDataSource()
 			{
 				// A copy is returned, so changes made by the caller do not reach the bound table.
-				return (this._dataTable).Copy();
+				return this._dataTable.Copy();
 			}
 
 			public DataTable GetChanges()

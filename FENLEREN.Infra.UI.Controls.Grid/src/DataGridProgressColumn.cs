@@ -305,7 +305,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintProgressCellSolidBorderStyle(Rectangle rect,string sValue,Graphics oGraphics)
 		{
 			//adjacte the width of the rectangle to match the pct
-			double dblPct = (double)Convert.ToDouble(sValue);
+			double dblPct = Convert.ToDouble(sValue);
 			// Only the upper bound is clamped; a negative value gives a negative width, and
 			// FillRectangle then draws nothing.
 			if( dblPct > (double)100 ) dblPct = (double)100;
@@ -333,7 +333,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintProgressCellFlatStyle(Rectangle rect,string sValue,Graphics oGraphics)
 		{
 			//adjacte the width of the rectangle to match the pct
-			double dblPct = (double)Convert.ToDouble(sValue);
+			double dblPct = Convert.ToDouble(sValue);
 			if( dblPct > (double)100 ) dblPct = (double)100;
 			double newWidth = (float)rect.Width;
 			newWidth = (newWidth/(double)100) * dblPct;
@@ -356,7 +356,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintProgressCellInsetStyle(Rectangle rect,string sValue,Graphics oGraphics)
 		{
 			//adjacte the width of the rectangle to match the pct
-			double dblPct = (double)Convert.ToDouble(sValue);
+			double dblPct = Convert.ToDouble(sValue);
 			if( dblPct > (double)100 ) dblPct = (double)100;
 			double newWidth = (float)rect.Width;
 			newWidth = (newWidth/(double)100) * dblPct;
@@ -385,7 +385,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintProgressCell3DsetStyle(Rectangle rect,string sValue,Graphics oGraphics)
 		{
 			//adjacte the width of the rectangle to match the pct
-			double dblPct = (double)Convert.ToDouble(sValue);
+			double dblPct = Convert.ToDouble(sValue);
 			if( dblPct > (double)100 ) dblPct = (double)100;
 			double newWidth = (float)rect.Width;
 			newWidth = (newWidth/(double)100) * dblPct;

@@ -395,7 +395,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			{
 				// Swallowing the Tab key-up keeps it from reaching the picker's inner controls,
 				// leaving Tab handling to the grid.
-				if ((int)(IntPtr)m.WParam== VK_TAB)
+				if ((int)m.WParam== VK_TAB)
 					return true; 
 			}
 			return base.ProcessKeyPreview(ref m);
