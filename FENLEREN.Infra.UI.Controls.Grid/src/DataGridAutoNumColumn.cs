@@ -159,7 +159,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
         private void PaintText(System.Drawing.Graphics g, System.Drawing.Rectangle TextBounds, string Text, System.Drawing.Brush BackBrush, System.Drawing.Brush ForeBrush, bool AlignToRight)
         {
             System.Drawing.Rectangle bounds = TextBounds;
-            System.Drawing.RectangleF layoutRectangle = bounds;
             System.Drawing.StringFormat format = new System.Drawing.StringFormat();
             format.SetDigitSubstitution(3073, System.Drawing.StringDigitSubstitute.National);
            

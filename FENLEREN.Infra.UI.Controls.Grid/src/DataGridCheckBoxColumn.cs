@@ -187,11 +187,10 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             {
                 object val = this.GetColumnValueAtRow(source, rowNum);
 
-                System.Drawing.Rectangle func = new System.Drawing.Rectangle(bounds.X, bounds.Y, bounds.Width, bounds.Height);
                 // Null and DBNull both load as unchecked.
                 if ((val == null) || (val == System.DBNull.Value))
                 {
-                    this.Checkbox.Bounds = func;
+                    this.Checkbox.Bounds = bounds;
                     // A read-only column positions the editor but never shows it. Commit only
                     // writes while the editor is visible, so read-only cells are never written.
                     if (!(ReadOnly || readOnly))
@@ -205,7 +204,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 }
                 else
                 {
-                    this.Checkbox.Bounds = func;
+                    this.Checkbox.Bounds = bounds;
 
                     if (!(ReadOnly || readOnly))
                         this.Checkbox.Visible = true;

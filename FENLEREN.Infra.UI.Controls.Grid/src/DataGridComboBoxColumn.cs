@@ -248,7 +248,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
         private void PaintText(Graphics g, Rectangle TextBounds, string Text, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
         {
             Rectangle r = TextBounds;
-            RectangleF RectF = r;
             StringFormat format = new StringFormat();
 
             // Digits are drawn with national shapes for the given language identifier, independent
@@ -982,7 +981,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             string Text, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
         {
             Rectangle r = TextBounds;
-            RectangleF RectF = r;
             StringFormat format = new StringFormat();
 
             format.SetDigitSubstitution(3073, StringDigitSubstitute.National);

@@ -285,7 +285,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             string Text, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
         {
             Rectangle r = TextBounds;
-            RectangleF RectF = r;
             StringFormat format = new StringFormat();
 
             // Digits use national shapes for the given language identifier, whatever the thread

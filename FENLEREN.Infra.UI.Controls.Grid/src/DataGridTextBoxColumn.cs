@@ -521,7 +521,6 @@ public string DefaultValue
 		private void PaintText(Graphics g, Rectangle TextBounds, string Text, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
 		{			
 			Rectangle rect = TextBounds;
-			RectangleF bounds = rect;
 			StringFormat format = new StringFormat();
 			// Digits are drawn with the national substitution for the given locale id, while the
 			// stored text stays as it is.

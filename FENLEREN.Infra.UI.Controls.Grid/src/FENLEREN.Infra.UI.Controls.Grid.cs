@@ -248,7 +248,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintText(System.Drawing.Graphics g, System.Drawing.Rectangle TextBounds, string Text, Brush BackBrush, bool AlignToRight)
 		{
 			Rectangle r = TextBounds;
-			RectangleF rectF = r;
 
 			StringFormat Format = new StringFormat();
 			// 0x0C01 is passed as the language for digit substitution, with national digit shapes
@@ -409,8 +408,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		{
 			System.Windows.Forms.Keys val;
 
-			Keys key = ((Keys)(int)(IntPtr)m.WParam);
-			val = key;
+			val = (Keys)(int)m.WParam;
 
 			#region case val
 			switch (val)
@@ -440,8 +438,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		protected override bool ProcessCmdKey(ref Message m, Keys keyData)
 		{
 			Keys val;
-			Keys key = keyData; 
-			val = key;
+			val = keyData;
 			#region case val
 			switch (val)
 			{
@@ -1051,7 +1048,6 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		private void PaintText(Graphics g, Rectangle TextBounds, string Text, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
 		{
 			Rectangle r = TextBounds;
-			RectangleF rectF = r;
 
 			StringFormat Format = new StringFormat();
 			Format.SetDigitSubstitution(0x0C01, StringDigitSubstitute.National);
