@@ -701,8 +701,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				Control child = HideChildControl();
 
 				System.Type t = this.TableStyles[this._dataTable.TableName].GridColumnStyles[this.CurrentCell.ColumnNumber].GetType();
-				string _fieldName = this.TableStyles[this._dataTable.TableName].GridColumnStyles[this.CurrentCell.ColumnNumber].MappingName;
-				this._dataTable.DefaultView[this.BindingContext[this._dataTable].Position][_fieldName] = this._dataTable.DefaultView[this.BindingContext[this._dataTable].Position - 1][_fieldName];
+				string fieldName = this.TableStyles[this._dataTable.TableName].GridColumnStyles[this.CurrentCell.ColumnNumber].MappingName;
+				this._dataTable.DefaultView[this.BindingContext[this._dataTable].Position][fieldName] = this._dataTable.DefaultView[this.BindingContext[this._dataTable].Position - 1][fieldName];
 				if (t == typeof(DataGridLookupColumn))
 				{
 					DataGridLookupColumn c = (DataGridLookupColumn)this.TableStyles[this._dataTable.TableName].GridColumnStyles[this.CurrentCell.ColumnNumber];

@@ -700,7 +700,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
             DateTimePick.Visible = false;
             Alignment = HorizontalAlignment.Right;
             NullText = "";
-            DateTimePick.TextChanged += new EventHandler(DataTimePickerTextChanged);
+            DateTimePick.TextChanged += new EventHandler(DateTimePickerTextChanged);
         }
 
 
@@ -708,7 +708,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
         /// Called when the text of the datetimepicker in the cell changes; marks the value as changed
         /// and fires the column value changing event of the datagrid
         /// </summary>
-        private void DataTimePickerTextChanged(object sender, EventArgs e)
+        private void DateTimePickerTextChanged(object sender, EventArgs e)
         {
             DataGrid grid = (DataGrid)DataGridTableStyle.DataGrid;
             _valueChanging = grid.ColumnValChanging;
@@ -811,7 +811,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
                 object value = GetColumnValueAtRow(source, rowNum);
                 // The handler is detached while the editor is loaded, so loading a cell does not
                 // notify the grid or mark a change.
-                DateTimePick.TextChanged -= new EventHandler(this.DataTimePickerTextChanged);
+                DateTimePick.TextChanged -= new EventHandler(this.DateTimePickerTextChanged);
                 if (value == null || value == DBNull.Value)
                 {
 
@@ -837,7 +837,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 
 
                 }
-                DateTimePick.TextChanged += new EventHandler(this.DataTimePickerTextChanged);
+                DateTimePick.TextChanged += new EventHandler(this.DateTimePickerTextChanged);
                 if (grid._cellClicked)
                     DateTimePick.Focus();
                 // Cleared after loading only, so a repeat Edit of the shown editor keeps a pending

@@ -1322,7 +1322,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		{
 			// Fallback images come from the "DataGridColumnStyles.Resource" resource set in this
 			// column's own assembly; the lookup is by the name "Error".
-			ResourceManager nrm = new System.Resources.ResourceManager("DataGridColumnStyles.Resource", this.GetType().Assembly);
+			ResourceManager resources = new System.Resources.ResourceManager("DataGridColumnStyles.Resource", this.GetType().Assembly);
 			Byte [] tempData = new Byte[Data.Length];
 			MemoryStream ms = null;
 
@@ -1359,13 +1359,13 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 						// Any failure of the second attempt, including a blob shorter than 72
 						// bytes, falls back to the embedded "Error" image, so painting a bad blob
 						// does not throw from here.
-						return (Bitmap)nrm.GetObject("Error");
+						return (Bitmap)resources.GetObject("Error");
 					}
 				}
 			}
 			else
 			{
-				return (Bitmap)nrm.GetObject("Error");
+				return (Bitmap)resources.GetObject("Error");
 			}
 		}
 	}
