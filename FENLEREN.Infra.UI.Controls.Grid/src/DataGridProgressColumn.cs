@@ -148,14 +148,14 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		{
 			Rectangle oTextBounds = Bounds;
 			string sColumValue;
-            Brush oBackGroundColor=null;
+            Brush oBrush=null;
 			if (!((RowNum&1) == 1))
-			oBackGroundColor = new SolidBrush(DataGridTableStyle.DataGrid.BackColor);				
+			oBrush = new SolidBrush(DataGridTableStyle.DataGrid.BackColor);				
 			else
-			   oBackGroundColor=new SolidBrush(DataGridTableStyle.DataGrid.AlternatingBackColor);				
+			   oBrush=new SolidBrush(DataGridTableStyle.DataGrid.AlternatingBackColor);				
 
-			g.FillRectangle(oBackGroundColor,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);
-			oBackGroundColor.Dispose();
+			g.FillRectangle(oBrush,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);
+			oBrush.Dispose();
 			object val = GetColumnValueAtRow(Source, RowNum);
 			// A DBNull value leaves only the background and no bar. Any other value must convert
 			// to a number, or Convert throws while painting; the label shows it rounded.
@@ -182,7 +182,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			// 100%, but values below 0 are shown as they are.
 			if (this.m_bProgressShowPercentage)
 			{
-				oBackGroundColor = new SolidBrush(this.m_oProgressPercentageColor);
+				oBrush = new SolidBrush(this.m_oProgressPercentageColor);
 				oTextBounds.X +=2;
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
@@ -190,8 +190,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				int i = Convert.ToInt32(Convert.ToDouble(sColumValue));
 				if(i>100)
 					i=100;
-				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds);
-				oBackGroundColor.Dispose();
+				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBrush, oTextBounds);
+				oBrush.Dispose();
 			}
 
 
@@ -200,13 +200,13 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		protected override void Paint(Graphics g, Rectangle Bounds, CurrencyManager Source, int RowNum, bool AlignToRight)
 		{
 			Rectangle oTextBounds = Bounds;			
-			Brush oBackGroundColor=null;			
+			Brush oBrush=null;			
 			if (!((RowNum&1) == 1))
-			oBackGroundColor = new SolidBrush(DataGridTableStyle.DataGrid.BackColor);				
+			oBrush = new SolidBrush(DataGridTableStyle.DataGrid.BackColor);				
 			else
-			oBackGroundColor=new SolidBrush(DataGridTableStyle.DataGrid.AlternatingBackColor);				
-			g.FillRectangle(oBackGroundColor,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);
-			oBackGroundColor.Dispose();
+			oBrush=new SolidBrush(DataGridTableStyle.DataGrid.AlternatingBackColor);				
+			g.FillRectangle(oBrush,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);
+			oBrush.Dispose();
 			string sColumValue;
 			object val = GetColumnValueAtRow(Source, RowNum);
 			if(val==System.DBNull.Value)
@@ -230,7 +230,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			}
 			if (this.m_bProgressShowPercentage)
 			{
-				oBackGroundColor = new SolidBrush(this.m_oProgressPercentageColor);
+				oBrush = new SolidBrush(this.m_oProgressPercentageColor);
 				oTextBounds.X +=2;
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
@@ -238,8 +238,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				int i = Convert.ToInt32(Convert.ToDouble(sColumValue));
 				if(i>100)
 					i=100;
-				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds);
-				oBackGroundColor.Dispose();
+				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBrush, oTextBounds);
+				oBrush.Dispose();
 			}
 		}//protected override void Paint
 
@@ -250,7 +250,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 		protected override void Paint(Graphics g, Rectangle Bounds, CurrencyManager Source, int RowNum, Brush BackBrush, Brush ForeBrush, bool AlignToRight)
 		{
 			Rectangle oTextBounds = Bounds;
-			Brush oBackGroundColor = null;			
+			Brush oBrush = null;			
 			g.FillRectangle(BackBrush,Bounds.X,Bounds.Y,Bounds.Width,Bounds.Height);			
 			string sColumValue;
 			object val = GetColumnValueAtRow(Source, RowNum);
@@ -275,7 +275,7 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 			}
 			if (this.m_bProgressShowPercentage)
 			{
-				oBackGroundColor = new SolidBrush(this.m_oProgressPercentageColor);
+				oBrush = new SolidBrush(this.m_oProgressPercentageColor);
 				oTextBounds.X +=2;
 				oTextBounds.Y +=1;
 				oTextBounds.Width-=4;
@@ -287,8 +287,8 @@ namespace FENLEREN.Infra.UI.Controls.Grid
 				// look different depending on which Paint overload the grid calls.
 				StringFormat oTextFormat = new StringFormat();
 				oTextFormat.SetDigitSubstitution(3073,StringDigitSubstitute.National);
-				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBackGroundColor, oTextBounds,oTextFormat);
-				oBackGroundColor.Dispose();
+				g.DrawString(i.ToString() + "%", DataGridTableStyle.DataGrid.Font, oBrush, oTextBounds,oTextFormat);
+				oBrush.Dispose();
 				oTextFormat.Dispose();
 			}
 		}//Paint
