@@ -12,7 +12,7 @@ namespace FENLEREN.Tests
 {
 	/// <summary>
 	/// The host's data facade over one table of the security database (handed in through the
-	/// controls' Service, as DESIGN.md says): reads through Query + QueryBFL, inserts with parameters.
+	/// controls' Service): reads through Query + QueryBFL, inserts with parameters.
 	/// </summary>
 	public class TableFacade : IBusinessFacadeLayerBase
 	{
