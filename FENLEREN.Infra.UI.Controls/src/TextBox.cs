@@ -1145,15 +1145,15 @@ namespace FENLEREN.Infra.UI.Controls
             // coordinates. Right and Bottom are parent-client coordinates, hence
             // Parent.PointToScreen.
             System.Drawing.Rectangle ParentScreen = System.Windows.Forms.Screen.GetBounds(txtBox);
-            System.Drawing.Point _BottomRight = new Point(txtBox.Right, txtBox.Bottom);
-            _BottomRight = txtBox.Parent.PointToScreen(_BottomRight);
+            System.Drawing.Point bottomRight = new Point(txtBox.Right, txtBox.Bottom);
+            bottomRight = txtBox.Parent.PointToScreen(bottomRight);
 
-            this.Location = new Point(_BottomRight.X - this.Width, _BottomRight.Y);
+            this.Location = new Point(bottomRight.X - this.Width, bottomRight.Y);
 
             if (Location.X < ParentScreen.X) this.Left = ParentScreen.X;
             if (Location.Y < ParentScreen.Y) this.Top = ParentScreen.Y;
             // If the form would run past the screen bottom, it opens above the control instead.
-            if (this.Bottom > ParentScreen.Bottom) this.Top = (_BottomRight.Y - txtBox.Height - this.Height);
+            if (this.Bottom > ParentScreen.Bottom) this.Top = (bottomRight.Y - txtBox.Height - this.Height);
             if (this.Right > ParentScreen.Right) this.Left = (ParentScreen.Right - this.Width);
         } // AdjustPosition
 
